@@ -1,0 +1,138 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Connections
+{
+    public class Ethernet_Communication : Communication
+    {
+        private const int TX_SAMPLE_TIME = 150;
+        private const int WAITING_STEP = 30;
+        private const int TIMEOUT = 300;
+        private const int RX_BUFFER_LENGTH = 512;
+        private string IP_Address;
+        private int Port;
+        private UdpClient TxConnection;
+        private Socket RxSocket;
+        private Thread RxThread;
+        private Thread TxThread;
+        private byte[] ReceivedBytes;
+        private bool RX_ready;
+        private int RxMessageLength;
+
+        public Ethernet_Communication(string IpAddr, int PortNumber)
+        {
+            IP_Address = IpAddr;
+            Port = PortNumber;
+            ReceivedBytes = new byte[RX_BUFFER_LENGTH];
+            RX_ready = false;
+        }
+
+        private void RoutineTX()
+        {
+            TxElement DataToTransmit = null;
+            bool ResponseAvailable = false;
+            bool RetryPending = false;
+            while (true)
+            {
+                int t_out = 0;
+                int CheckSum = 0;
+                RX_ready = false;
+                ConnectionStatus status = ConnectionStatus.NA;
+                Array.Clear(ReceivedBytes, 0, RX_BUFFER_LENGTH);
+                RxMessageLength = 0;
+                if (!RetryPending)
+                {
+                    ResponseAvailable = GetCommand(out DataToTransmit);
+                }
+
+                if (RetryPending | ResponseAvailable)
+                {
+                    try
+                    {
+                        TxConnection.Send(DataToTransmit.TxCommand, DataToTransmit.TxCommand.Length);
+                    }
+                    catch
+                    {
+                        status = ConnectionStatus.PortError;
+                    }
+                    if (status != ConnectionStatus.PortError)
+                    {
+                        while (!RX_ready && t_out < TIMEOUT)
+                        {
+                            Thread.Sleep(WAITING_STEP);
+                            t_out += WAITING_STEP;
+                        }
+                        if (!RX_ready)
+                        {
+                            status = ConnectionStatus.RicezioneTimeOut;
+                            RetryPending = !RetryPending;
+                        }
+                        else
+                        {
+                            RetryPending = false;
+                            for (int Kk = 0; Kk < RxMessageLength; Kk++)
+                            {
+                                CheckSum = CheckSum ^ ReceivedBytes[Kk];
+                            }
+                            if (CheckSum == 0 && RxMessageLength >= 10)
+                            {
+                                status = ConnectionStatus.Success;
+                            }
+                            else
+                            {
+                                status = ConnectionStatus.ChecksumError;
+                            }
+                        }
+                    }
+                    AnswerNotify TN = new AnswerNotify(DataToTransmit.SenderReference, status, RxMessageLength, ReceivedBytes);
+                    Thread ntf = new Thread(TN.ThreadNotify);
+                    ntf.Start();
+                }
+                RefreshSatus(status);
+                if (t_out < TX_SAMPLE_TIME)
+                {
+                    Thread.Sleep(TX_SAMPLE_TIME - t_out);
+                }
+                else
+                {
+                    Thread.Sleep(0);
+                }
+            }
+        }
+
+        private void ReceiverTask()
+        {
+            IPEndPoint e = new IPEndPoint(IPAddress.Any, Port);
+            RxSocket = new Socket(e.Address.AddressFamily, SocketType.Dgram, ProtocolType.Udp);
+            RxSocket.Bind(e);
+            IPEndPoint newClientEP = new IPEndPoint(IPAddress.Any, 0);
+            EndPoint ep = newClientEP;
+            while (true)
+            {
+                RxMessageLength = RxSocket.ReceiveFrom(ReceivedBytes, ref ep);
+                RX_ready = true;
+            }
+        }
+
+        public override void Connect()
+        {
+            TxConnection = new UdpClient();
+            TxConnection.Connect(IP_Address, Port);
+            RxThread = new Thread(ReceiverTask);
+            RxThread.Priority = ThreadPriority.AboveNormal;
+            RxThread.Start();
+            TxThread = new Thread(RoutineTX);
+            TxThread.Start();
+        }
+
+        public override void Disconnect()
+        {
+            TxThread.Abort();
+            RxThread.Abort();
+            TxConnection.Close();
+            RxSocket.Close();
+        }
+    }
+}
