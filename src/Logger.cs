@@ -61,7 +61,7 @@ internal partial class LogSetup
     public static void SetLoggerAdditivity(bool aa, string repno)
     {
         Hierarchy hierarchy = (Hierarchy)LogManager.GetRepository();
-        hierarchy.GetLogger(repno).Additivity = aa;
+        ((Logger)hierarchy.GetLogger(repno)).Additivity = aa;
     }
 
 

@@ -222,7 +222,7 @@ class InjectorConfigLoader
         while (index < data.Length)
         {
             TestRecord datum = data[index];
-            if (datum.Name != null && datum.Name.Contains("PreInjeccion"))
+            if (datum.Name != null && datum.Name.Contains("PreInjection"))
             {
                 if (datum.COIL1_MinResistance != 0f)
                     result.min_coil1 = datum.COIL1_MinResistance;

@@ -7,6 +7,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Microsoft.Win32;
+using static InjectorConfigLoader;
+using static InrushAnalyzer;
 
 namespace Ipc600
 {
@@ -40,7 +42,7 @@ namespace Ipc600
             textBoxNewcode.Text = result_code;
 
             TabItem tabSel = radTabControl1.SelectedItem as TabItem;
-            if (tabSel.Name == "TabCalibration")
+            if (tabSel.Name == "TabStatus")
             {
                 RefreshStatusLabels();
             }
@@ -503,7 +505,7 @@ namespace Ipc600
                     {
 
                         speed.name = resu.MotorSpeed.ToString();
-                        method = "Rpm:" + speed.name;
+                        method = "Rpm_" + speed.name;
                         speed.value = value_motor;
                         meas_time.AddValueResult(speed);
 
@@ -513,7 +515,7 @@ namespace Ipc600
                 catch (Exception ex)
                 {
                     PrintLogError(StringResources.GetString(6580) + ex.Message);
-                    method = "Rpm:";
+                    method = "Rpm_";
                 }
             }
 
@@ -774,7 +776,7 @@ namespace Ipc600
                 }
                 else if (id_message == ResourceAccessor.GetInt(267))
                 {
-                    new LicenseReader().Shutdown();
+                    new LicenseReader().CheckActivation();
                     run_IU_th = false;
                 }
             }

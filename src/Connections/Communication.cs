@@ -160,6 +160,7 @@ namespace Connections
 
         public comando_inviato[] dati_comando_ciclico = new comando_inviato[15];
         public comando_inviato[] dati_comando_oneshot = new comando_inviato[15];
+        public const int MAX_ONESHOT_BUFFER = 15;
 
         public struct comando_inviato
         {

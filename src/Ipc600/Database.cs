@@ -28,11 +28,11 @@ internal class LiteDbStore {
             var col = liteDB.GetCollection<DataExpLicense>();//create or return collection
             if (col.Query().Exists()){
                 var list = col.Query().ToList();
-                list[0].id_device = LicenseReader.DeviceId;
-                list[0].ExpdateTime = LicenseReader.ExpireDateTime;
+                list[0].id_device = LicenseReader.lic;
+                list[0].ExpdateTime = LicenseReader.exp;
                 col.Update(list);
             }else{
-                col.Insert(new DataExpLicense() { ExpdateTime = LicenseReader.ExpireDateTime, id_device = LicenseReader.DeviceId });
+                col.Insert(new DataExpLicense() { ExpdateTime = LicenseReader.exp, id_device = LicenseReader.lic });
             }liteDB.Dispose();
         }catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1109) + Ex.Message);

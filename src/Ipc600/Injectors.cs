@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
+using static InjectorConfigLoader;
 
 namespace Ipc600
 {
@@ -67,6 +68,7 @@ namespace Ipc600
             public int MinPressure;
             public int MaxPressure;
             public string Description;
+            public bool show_graph;
         }
         public static INJ_PIL_DATA current_inj_pil_data;
 

@@ -121,7 +121,7 @@ namespace Ipc600
 			MainWindow.TestState state = this.curr_test;
 			if (state == MainWindow.TestState.ok)
 			{
-				this.ButtonSelect.IsEnabled = false;
+				this.ButtonSelect.IsEnabled = true;
 				this.labelInj.Content = "";
 				this.labelInj.Foreground = Brushes.Black;
 				this.injector = "";
@@ -344,7 +344,7 @@ namespace Ipc600
 			this.listBoxInfo.Items.Add("Ревизия прошивки: " + MainWindow.curr_device_info.revFW);
 			this.listBoxInfo.Items.Add("Ревизия ПЛИС: " + MainWindow.curr_device_info.revFPGA);
 			LicenseReader licenseReader = new LicenseReader();
-			DataLicense dataLicense = licenseReader.ReadLicense();
+			DataLicense dataLicense = licenseReader.ReadLicense2();
 			this.listBoxInfo.Items.Add("Серийный номер: " + dataLicense.Code);
 			this.listBoxInfo.Items.Add("Дата окончания: " + dataLicense.ExipedDateLic.ToShortDateString());
 			this.ChildWinInfo.Show();

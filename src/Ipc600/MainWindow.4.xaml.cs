@@ -6,6 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using log4net;
+using Inj_Ipc600 = Ipc600;
 
 namespace Ipc600
 {
@@ -38,15 +39,15 @@ namespace Ipc600
 
                 tcp_Sock.CloseListener();
                 dispatcherTimer.Stop();
-                modbusClient.CloseModBus();
+                modbusClient.Disconnect();
                 run_th_tcp = false;
 
                 ThMessage tm = new ThMessage();
-                tm.id_message = (int)Ipc600.Messages.GET_ENCODER_VALUE;
+                tm.id_message = (int)IdThMessage.TH_EXIT;
                 MessageQueues thc = new MessageQueues();
-                thc.EnqueueMessage(tm, (int)Adresses.INJECTOR);
-                thc.EnqueueMessage(tm, (int)Adresses.NGP);
-                thc.EnqueueMessage(tm, (int)Adresses.LINE);
+                thc.EnqueueMessage(tm, (int)ThName.THREAD_FORM1);
+                thc.EnqueueMessage(tm, (int)ThName.THREAD_TEST_INJ);
+                thc.EnqueueMessage(tm, (int)ThName.THREAD_MANAG_BOARD);
             }
             catch {
 
@@ -72,9 +73,9 @@ namespace Ipc600
                         labelTestProgress.Content = Inj_Ipc600.Properties.Resources.PressStart;
 
                         ThMessage tm = new ThMessage();
-                        tm.id_message = (int)Ipc600.Messages.START_INJMOVE;
+                        tm.id_message = (int)IdThMessage.RESISTANCE_MEAS;
                         MessageQueues thc = new MessageQueues();
-                        thc.EnqueueMessage(tm, (int)Adresses.NGP);
+                        thc.EnqueueMessage(tm, (int)ThName.THREAD_TEST_INJ);
                         checkBoxLoadCell.IsEnabled = true;
 
                         break;
@@ -82,9 +83,9 @@ namespace Ipc600
                         SetCurrentTest(TestState.stopping);
 
                         tm = new ThMessage();
-                        tm.id_message = (int)Ipc600.Messages.STOP_INJMOVE;
+                        tm.id_message = (int)IdThMessage.STOP_CURRENT_TEST;
                         thc = new MessageQueues();
-                        thc.EnqueueMessage(tm, (int)Adresses.NGP);
+                        thc.EnqueueMessage(tm, (int)ThName.THREAD_TEST_INJ);
 
                         checkBoxLoadCell.IsEnabled = false;
                         break;
@@ -105,17 +106,17 @@ namespace Ipc600
             ThMessage tm = new ThMessage();
             if (checkBoxLoadCell.IsChecked == true)
             {
-                tm.id_message = (int)Ipc600.Messages.LOAD_CELL_ON;
+                tm.id_message = (int)IdThMessage.UPDATE_FREE_TEST_ACQ_LOADCELL;
                 show_man_cart = true;
             }
             else
             {
-                tm.id_message = (int)Ipc600.Messages.LOAD_CELL_OFF;
+                tm.id_message = (int)IdThMessage.UPDATE_FREE_TEST;
                 show_man_cart = false;
             }
 
             tm.message = FetchInjectorData();
-            new MessageQueues().EnqueueMessage(tm, (int)Adresses.NGP);
+            new MessageQueues().EnqueueMessage(tm, (int)ThName.THREAD_TEST_INJ);
         }
 
         void UpdateFreeTabState()
@@ -480,7 +481,7 @@ namespace Ipc600
 
         public static bool AutoTestInProgress()
         {
-            if ((int)last_status == (int)Statuses.RECEIVE_MEASURES)
+            if ((int)last_status == (int)TestState.AUTO_TEST)
                 return true;
             return false;
         }
@@ -520,7 +521,7 @@ namespace Ipc600
            int int_update = Convert.ToInt32(str_update);
                 if(int_update>=AppConfig.ReadIntSettingG()&&  int_update<=AppConfig.ReadIntSettingF())
                 {
-                    modbusClient.EncAckSetZero(str_update);
+                    modbusClient.SendWithParameter(str_update);
                     Xceed.Wpf.Toolkit.MessageBox.Show(Inj_Ipc600.Properties.Resources.AckUpdateSuccessful, 
                     Inj_Ipc600.Properties.Resources.ConfigurationHeader, MessageBoxButton.OK, MessageBoxImage.Information);
 
@@ -660,9 +661,9 @@ namespace Ipc600
                 case TestState.no_test:
                     buttonZero.IsEnabled = false;
                     ThMessage tm = new ThMessage();
-                    tm.id_message = (int)Ipc600.Messages.START_INJMOVE;
+                    tm.id_message = (int)IdThMessage.RESISTANCE_MEAS;
                     MessageQueues thc = new MessageQueues();
-                    thc.EnqueueMessage(tm, (int)Adresses.NGP);
+                    thc.EnqueueMessage(tm, (int)ThName.THREAD_TEST_INJ);
                     req_store_zeroc = true;
                     last_zero = new ZeroCable();
                     break;

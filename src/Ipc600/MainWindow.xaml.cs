@@ -24,7 +24,6 @@ using log4net;
 using System.Windows.Threading;
 using MathNet.Filtering;
 using MathNet.Filtering.FIR;
-using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra.Double;
 
 using System.Windows.Media.Effects;
@@ -242,16 +241,15 @@ namespace Ipc600
             #endregion
 
             LicenseReader lcobj = new LicenseReader();
-            int retres = lcobj.verifyLicense();
+            int retres = lcobj.ReadLicense();
             if (retres == -1)
             {
                 Application.Current.Shutdown();
                 return;
             }
 
-            if (lcobj.readfile(true, LicenseReader.default_path))
+            if ((cur_license = lcobj.ReadLicense2()) != null)
             {
-                cur_license = lcobj.getLicense();
                 date_expired_lic = cur_license.ExipedDateLic;
                 if (cur_license.RFUcoderSN.Contains("411"))
                     date_param = cur_license.ExiredDateRFUCoder;
@@ -312,7 +310,7 @@ namespace Ipc600
 
                 curr_device_info = new general_INFO();
                 bench_setting = new bench_data();
-                buf_fluxinj = new float[NUM_SHOT_FOR_AVE];
+                buf_fluxinj = new float[NUM_SHOT_FOR_AVE + 1];
                 ResetResistances();
                 LoadBenchSettings();
                 SetCurrentTest(default(TestState));
@@ -336,7 +334,7 @@ namespace Ipc600
                         ledRemoteBD.Background = new SolidColorBrush(Colors.Red);
                 }
                 pathDb = AppDomain.CurrentDomain.BaseDirectory.ToString() + dirFileDb;
-                connstr = "Data Source=" + pathDb + "TorlalorDb.db4o";
+                connstr = "Filename=" + pathDb + "TorlalorDb.db4o";
 
                 LiteDbStore man_db = new LiteDbStore(connstr);
 
@@ -441,7 +439,7 @@ namespace Ipc600
             if (File.Exists(path))
             {
                 string p_text = File.ReadAllText(path);
-                p_text = y.ih(p_text);
+                p_text = encryption.Decrypt(p_text);
                 curr_keys_lst = (List<keyObjet>)UtilityHelpers.TryDeserializeXml<List<keyObjet>>(p_text);
             }
         }

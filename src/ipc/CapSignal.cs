@@ -1,4 +1,3 @@
-using CryptoUtilities.RSAUtilities;
 using System;
 
 namespace Ipc600

@@ -154,9 +154,9 @@ static partial class UtilityHelpers
 		return val;
 	}
 
-	public static object TryDeserializeXml<T>(string xml)
+	public static T TryDeserializeXml<T>(string xml)
 	{
-		object val = null;
+		T val = default(T);
 		StringReader stringReader = null;
 		XmlTextReader xmlTextReader = null;
 		try
@@ -165,7 +165,7 @@ static partial class UtilityHelpers
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
 			xmlTextReader = new XmlTextReader(stringReader);
 			xmlTextReader.XmlResolver = null;
-			return xmlSerializer.Deserialize(xmlTextReader);
+			return (T)xmlSerializer.Deserialize(xmlTextReader);
 		}
 		catch (Exception)
 		{

@@ -1,4 +1,3 @@
-using Ipc600.ServiceManualFree.ViewModel;
 using System.Windows;
 using System.Windows.Threading;
 

@@ -183,7 +183,7 @@ class MbbCommandClient : CommunicationMember
         }
 
         ThMessage tm = new ThMessage();
-        tm.id_message = (uint)g.Ref;
+        tm.id_message = (int)IdThMessage.STATUS_LAN_CHANGED;
         tm.message = lan_status;
         new MessageQueues().EnqueueMessage((object)tm, 1);
     }
@@ -205,12 +205,12 @@ class MbbCommandClient : CommunicationMember
                 }
                 else
                 {
-                    MBB2008Conn.dati_comando_oneshot[Num % Connection.MAX_ONESHOT_BUFFER].rx = s;
-                    MBB2008Conn.dati_comando_oneshot[Num % Connection.MAX_ONESHOT_BUFFER].evaso = (true);
+                    MBB2008Conn.dati_comando_oneshot[Num % Communication.MAX_ONESHOT_BUFFER].rx = s;
+                    MBB2008Conn.dati_comando_oneshot[Num % Communication.MAX_ONESHOT_BUFFER].evaso = (true);
                 }
 
                 ThMessage tm = new ThMessage();
-                tm.id_message = (uint)g.Tos;
+                tm.id_message = (int)IdThMessage.MSG_FROM_MBB;
                 tm.message = s;
                 new MessageQueues().EnqueueMessage((object)tm, 1);
 

@@ -63,30 +63,30 @@ internal class MotorController
             ThMessage thMsg = (ThMessage) obj.DequeueMessage(ResourceAccessor.GetInt(15));
             switch (thMsg.id_message)
             {
-                case 265: //Jog
+                case (int)IdThMessage.SEND_TO_BOARD: //Jog
                 {
                     MessagePayload jog_args = (MessagePayload) thMsg.message;
-                    byte[] body = new byte[10];
+                    byte[] body = new byte[4];
                     body = System.Text.Encoding.UTF8.GetBytes(jog_args.Text);
                     if (jog_args.DataLength == 0)
                     {
                         Send_msg(body);
-                        string sbody = jog_args.Text.Substring(0, 10);
+                        string sbody = jog_args.Text.Substring(0, 4);
                         LogSetup.LogInfo(StringResources.GetString(517) + sbody);
                     }
                     else
                     {
-                        var _body = new byte[10 + jog_args.DataLength];
-                        Buffer.BlockCopy(body, 0, _body, 0, 10);
-                        Buffer.BlockCopy(jog_args.Data, 0, _body, 10, jog_args.DataLength);
+                        var _body = new byte[4 + jog_args.DataLength];
+                        Buffer.BlockCopy(body, 0, _body, 0, 4);
+                        Buffer.BlockCopy(jog_args.Data, 0, _body, 4, jog_args.DataLength);
                         Send_msg(_body);
-                        string sbody = jog_args.Text.Substring(0, 10);
+                        string sbody = jog_args.Text.Substring(0, 4);
                         LogSetup.LogInfo(StringResources.GetString(517) + sbody + StringResources.GetString(536) + UtilityHelpers.ToHexString(_body, true));
                     }
                     Thread.Sleep(ResourceAccessor.GetInt(7));
                     break;
                 }
-                case 267: //end communication
+                case (int)IdThMessage.TH_EXIT: //end communication
                 {
                     run_th = false;
                     break;
@@ -141,7 +141,7 @@ internal class MotorController
     {
         ThMessage thMsg = new ThMessage
         {
-            id_message = 265,
+            id_message = (int)IdThMessage.SEND_TO_BOARD,
             message = args_msg
         };
         MessageQueues obj = new MessageQueues();
@@ -150,7 +150,7 @@ internal class MotorController
 
     private void Thread_udp_listen()
     {
-        int num = 279;
+        int num = 1024;
         byte[] buffer = new byte[num];
         byte[] buffer2 = buffer;
         int num2 = 0;
@@ -159,47 +159,47 @@ internal class MotorController
             mySocket.ReceiveUdp(ref buffer2, ref num2);
             byte[] array = new byte[num2];
             Buffer.BlockCopy(buffer2, 0, array, 0, num2);
-            if (num2 > 9)
+            if (num2 > 3)
             {
-                string text = System.Text.Encoding.UTF8.GetString(array, 0, 10);
+                string text = System.Text.Encoding.UTF8.GetString(array, 0, 4);
                 LogSetup.LogInfo(StringResources.GetString(587) + text);
-                string a = System.Text.Encoding.UTF8.GetString(array, 0, 10);
+                string a = System.Text.Encoding.UTF8.GetString(array, 0, 4);
                 string text2 = "";
-                if (a == StringResources.GetString(582) && num2 >= 10 + sizeof(ushort))
+                if (a == StringResources.GetString(582) && num2 >= 4 + sizeof(ushort))
                 {
                     var rs_section = false;
-                    bd_status_info = BitConverter.ToUInt16(array, 10);
+                    bd_status_info = BitConverter.ToUInt16(array, 4);
                     if ((bd_status_info & 1) == 1)
                     {
                         rs_section = true;
                         text2 = StringResources.GetString(605);
                     }
 
-                    if ((bd_status_info & 4) == 4)
+                    if ((bd_status_info & BD_STOP) == BD_STOP)
                     {
                         rs_section = true;
                         text2 = StringResources.GetString(933);
                     }
 
-                    if ((bd_status_info & 10) == 10)
+                    if ((bd_status_info & BD_ALARM_STOP) == BD_ALARM_STOP)
                     {
                         rs_section = true;
                         text2 = StringResources.GetString(905);
                     }
 
-                    if ((bd_status_info & 0x33) == 51)
+                    if ((bd_status_info & BD_ALARMS_TO_CLEAR) == BD_ALARMS_TO_CLEAR)
                     {
                         rs_section = true;
                         text2 = StringResources.GetString(903);
                     }
 
-                    if ((bd_status_info & 0x5D) == 93)
+                    if ((bd_status_info & BD_CONSENT_DENIED) == BD_CONSENT_DENIED)
                     {
                         rs_section = true;
                         text2 = StringResources.GetString(999);
                     }
 
-                    if ((bd_status_info & 0x117) == 279)
+                    if ((bd_status_info & BD_INVALID_SPEED) == BD_INVALID_SPEED)
                     {
                         rs_section = true;
                         text2 = StringResources.GetString(962);
@@ -208,13 +208,13 @@ internal class MotorController
                     if (rs_section)
                     {
                         ThMessage thMessage = new ThMessage();
-                        thMessage.id_message = 264;
+                        thMessage.id_message = (int)IdThMessage.BD_STOPPED;
                         thMessage.message = text2;
                         ThMessage thMsg = thMessage;
                         MessageQueues obj = new MessageQueues();
                         obj.EnqueueMessage(thMsg, ResourceAccessor.GetInt(4));
                         thMessage = default(ThMessage);
-                        thMessage.id_message = 280;
+                        thMessage.id_message = (int)IdThMessage.UPDATE_TEXTBOX_BD_STOPPED;
                         thMessage.message = text2;
                         ThMessage thMsg2 = thMessage;
                         MessageQueues obj2 = new MessageQueues();

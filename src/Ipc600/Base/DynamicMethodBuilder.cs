@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks this assembly for AssemblyResolver (only typeof(DynamicMethodBuilder).Assembly is used)
+/// </summary>
+sealed class DynamicMethodBuilder
+{
+}
