@@ -32,6 +32,7 @@ namespace Ipc600
 
     public class ZeroCable 
     {
+        public LiteDB.ObjectId Id { get; set; }
         public byte number_of_coil { get; set; }
         public float zero_cable1 { get; set; }
         public float zero_cable2 { get; set; }

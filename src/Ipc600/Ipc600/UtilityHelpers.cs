@@ -557,7 +557,7 @@ static partial class UtilityHelpers
 		return null;
 	}
 
-	public static T FindVisualChild<T>(Visual container) where T : Visual
+	public static T FindVisualChild<T>(Visual container) where T : class
 	{
 		T val = null;
 		int count = VisualTreeHelper.GetChildrenCount(container);
