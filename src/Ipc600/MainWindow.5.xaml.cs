@@ -112,10 +112,7 @@ namespace Ipc600
                 ThMessage tm = new ThMessage { id_message = ResourceAccessor.GetInt(266) };
                 new MessageQueues().EnqueueMessage(tm, ResourceAccessor.GetInt(4));
 
-                SetStartAutoButtonText();
-                SetAutoListHitTestVisible();
-                SetNewInjEnabled();
-                TabFreeTest.IsEnabled = true;
+                RestoreAutoTestControls();
                 msg_text_box_auto = StringResources.GetString(7052);
                 UpdateAutoTestProgress();
                 return;
@@ -186,14 +183,17 @@ namespace Ipc600
                 store_data_request = true;
 
             SetResultsEnabled(true);
-            this.Dispatcher.BeginInvoke((DispatcherPriority)ResourceAccessor.GetInt(19), new Action(() =>
-            {
-                SetStartAutoButtonText();
-                SetAutoListHitTestVisible();
-                SetNewInjEnabled();
-                TabFreeTest.IsEnabled = true;
-            }));
+            this.Dispatcher.BeginInvoke((DispatcherPriority)ResourceAccessor.GetInt(19), new Action(RestoreAutoTestControls));
             return null;
+        }
+
+        // fine del ciclo o Stop: comandi di nuovo disponibili
+        private void RestoreAutoTestControls()
+        {
+            SetStartAutoButtonText();
+            SetAutoListHitTestVisible();
+            SetNewInjEnabled();
+            TabFreeTest.IsEnabled = true;
         }
 
         /// <summary>
