@@ -94,7 +94,7 @@ namespace Ipc600
 
                 SetUpdateUi(false);
 
-                if ((string)labelStatus.Content == "Disconnected" && curr_device_info.stato_lan == "Connected")
+                if ((string)labelStatus.Content == "Disconnected" && curr_device_info.stato_lan == "CONNECTION_OK")
                 {
                     labelStatus.Content = "Connected";
                     labelStatus.Foreground = new SolidColorBrush(Colors.Black);
@@ -115,7 +115,7 @@ namespace Ipc600
             {
                 response_board_timeout++;
 
-                if (curr_device_info.stato_lan == "Connected")
+                if (curr_device_info.stato_lan == "CONNECTION_OK")
                 {
                     labelStatus.Content = "Connected";
                     labelStatus.Foreground = new SolidColorBrush(Colors.Black);

@@ -149,6 +149,9 @@ namespace Ipc600
               new Action(() =>
               {
                   integration_times_coil2[current_integration - 1].open_time = integration_times_coil1[current_integration - 1].open_time;
+                  single_data.open_time_coil1 = t_opencoil1.Value.GetValueOrDefault();
+                  single_data.angle = angle_opencoil1.Value.GetValueOrDefault();
+                  single_data.stroke = stroke_num.Value.GetValueOrDefault();
               }
               ));
 
