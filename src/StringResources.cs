@@ -17,7 +17,7 @@ internal static class StringResources
         { 605, "Motor drive disconnected" }, // BD_DISCONNECTION
         { 610, "BD disconnection error: " },
         { 704, "C15" }, // model
-        { 715, "C10/C12" }, // model
+        { 715, "C10-C12" }, // model (no '/': the model goes into the acquisition file names)
         { 732, "N3" }, // model
         { 766, "PDE" }, // model
         { 771, "ItemReport.db4o" },
@@ -74,7 +74,7 @@ internal static class StringResources
         { 6297, ".ipc_mer/passquality/3_size.txt" }, // read by Chart
         { 6333, "TCP client connected" },
         { 6340, "HH_mm_ss_fff" },
-        { 6346, "DBM_3.1/DBH_3.1" }, // model, as InrushAnalyzer compares it
+        { 6346, "DBM_3.1-DBH_3.1" }, // model (no '/': the model goes into the acquisition file names)
         { 6357, "_NOACK" },
         { 6381, "yyyyMMdd" },
         { 6387, "E3 EUP" }, // model

@@ -704,7 +704,7 @@ namespace Ipc600
                         }
                     }
                     SetUpdateAuto(true);
-                    SetCurrentTest(TestState.att_testcompleted);
+                    SetCurrentTest(autotest_running ? TestState.att_autotest : TestState.att_testcompleted);
                 }
                 else if (id_message == ResourceAccessor.GetInt(270) + 2)
                 {

@@ -11,7 +11,7 @@ namespace Ipc600
     /// </summary>
     public partial class MainWindow
     {
-        // vero dal tasto Start fino alla fine del ciclo o allo Stop (tra un passo e l'altro curr_test è NONE)
+        // vero dal tasto Start fino alla fine del ciclo o allo Stop (curr_test resta AUTO_TEST tra un passo e l'altro)
         private bool autotest_running;
 
         #region lista test automatici
@@ -36,6 +36,9 @@ namespace Ipc600
                 InjectorConfigLoader.TestRecord r = records[i];
                 if (r.Name == null || !IsMeasurementTest(r))
                     continue;
+                // IsMeasurementTest lista solo i passi di velocità crescenti
+                if (r.Name.Contains(StringResources.GetString(6560)))
+                    motor_speed = r.MotorSpeed;
 
                 // nome riga = DESCRIZIONE TEST (le altre parti cercano "T4 NCV", "Flow 1" ... nel nome)
                 string name = r.Description ?? r.Name;
@@ -65,6 +68,7 @@ namespace Ipc600
                 lst_auto.Add(new Autotest { id = (byte)i, name = name, nominal = nominal, tollerance = toll, units = units, str_result = "", IsChecked = true, IsEnabled = true });
                 lst_tres.Add(new TestResult { name = name, nominal = nominal, tollerance = toll, units = units, str_result = "", IsChecked = true, IsEnabled = true });
             }
+            motor_speed = 0;
 
             listViewAuto.ItemsSource = lst_tres;
         }
@@ -180,7 +184,14 @@ namespace Ipc600
             CalculateCorrectedResults();
             update_T3T4_result = true;
             if (InjectorConfigLoader.GetInjector().Model == StringResources.GetString(7806))
+            {
                 store_data_request = true;
+                // misure del ciclo alla scheda, che risponde con il nuovo codice E3 (E3C -> result_code)
+                modbusClient.SendMeasurement(curr_device_info.flux1, curr_device_info.flux2, curr_device_info.scvt3, curr_device_info.scvt4, curr_device_info.ncvt3, curr_device_info.ncvt4);
+            }
+            // come lo Stop (STOP_CURRENT_TEST in Injectors): il motore remoto si ferma
+            if (remoteBDenabled)
+                MotorCommands.StopMotor();
 
             SetResultsEnabled(true);
             this.Dispatcher.BeginInvoke((DispatcherPriority)ResourceAccessor.GetInt(19), new Action(RestoreAutoTestControls));

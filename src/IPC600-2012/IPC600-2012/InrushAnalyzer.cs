@@ -90,7 +90,7 @@ internal class InrushAnalyzer
         }
 
         bool flag = false;
-        if (InjectorConfigLoader.GetInjector().Model == "DBM_3.1/DBH_3.1")
+        if (InjectorConfigLoader.GetInjector().Model == StringResources.GetString(6346))
         {
             flag = true;
         }
