@@ -332,7 +332,11 @@ namespace Ipc600
         private void RunTcpReceiveLoop()
         {
             tcp_Sock = new NetworkConnection(AppConfig.ReadIntSettingC(), 1, 0, "");
-            tcp_Sock.StartListening();
+            if (!tcp_Sock.StartListening())
+            {
+                PrintLogError("Tcp listen failed on port " + AppConfig.ReadIntSettingC().ToString());
+                return;
+            }
             bool first_file = true;
             curr_tcpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             var buffer = new byte[ResourceAccessor.GetInt(170)];

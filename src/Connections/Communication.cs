@@ -69,27 +69,24 @@ namespace Connections
                 lock (((ICollection)OnRequestBuffer).SyncRoot)
                 {
                     DataToTransmit = OnRequestBuffer.Dequeue();
-                    dati_comando_oneshot[(OneShotRequestNumber - 1) % 15].Num = OneShotRequestNumber - 1;
-                    dati_comando_oneshot[(OneShotRequestNumber - 1) % 15].tx = Encoding.ASCII.GetString(DataToTransmit.TxCommand, 10, DataToTransmit.TxCommand.Length - 16);
-                    dati_comando_oneshot[(OneShotRequestNumber - 1) % 15].evaso = false;
+                    dati_comando_oneshot[DataToTransmit.TxCommand[3]].Num = DataToTransmit.TxCommand[3];
+                    dati_comando_oneshot[DataToTransmit.TxCommand[3]].tx = Encoding.ASCII.GetString(DataToTransmit.TxCommand, 10, DataToTransmit.TxCommand.Length - 16);
+                    dati_comando_oneshot[DataToTransmit.TxCommand[3]].evaso = false;
                     return true;
                 }
             }
-            else
+            lock (((ICollection)CyclicalBuffer).SyncRoot)
             {
                 if (CyclicalBuffer.Count == 0)
                 {
                     DataToTransmit = new TxElement(null, null);
                     return false;
                 }
-            }
-            lock (((ICollection)CyclicalBuffer).SyncRoot)
-            {
                 CyclicalIndex = CyclicalIndex % CyclicalBuffer.Count;
                 DataToTransmit = CyclicalBuffer[CyclicalIndex++];
-                dati_comando_ciclico[CyclicalIndex - 1].Num = CyclicalIndex - 1;
-                dati_comando_ciclico[CyclicalIndex - 1].tx = Encoding.ASCII.GetString(DataToTransmit.TxCommand, 10, DataToTransmit.TxCommand.Length - 16);
-                dati_comando_ciclico[CyclicalIndex - 1].evaso = false;
+                dati_comando_ciclico[DataToTransmit.TxCommand[3]].Num = DataToTransmit.TxCommand[3];
+                dati_comando_ciclico[DataToTransmit.TxCommand[3]].tx = Encoding.ASCII.GetString(DataToTransmit.TxCommand, 10, DataToTransmit.TxCommand.Length - 16);
+                dati_comando_ciclico[DataToTransmit.TxCommand[3]].evaso = false;
                 return true;
             }
         }
@@ -131,7 +128,10 @@ namespace Connections
 
         public void ClearCyclicalBuffer()
         {
-            CyclicalBuffer.Clear();
+            lock (((ICollection)CyclicalBuffer).SyncRoot)
+            {
+                CyclicalBuffer.Clear();
+            }
         }
 
         public void SetOnRequestCommand(string Command, CommunicationMember Member)

@@ -18,8 +18,9 @@ namespace Connections
         private Thread RxThread;
         private Thread TxThread;
         private byte[] ReceivedBytes;
-        private bool RX_ready;
+        private volatile bool RX_ready;
         private int RxMessageLength;
+        private int RxRequestNumber;
 
         public Ethernet_Communication(string IpAddr, int PortNumber)
         {
@@ -38,10 +39,14 @@ namespace Connections
             {
                 int t_out = 0;
                 int CheckSum = 0;
-                RX_ready = false;
                 ConnectionStatus status = ConnectionStatus.NA;
-                Array.Clear(ReceivedBytes, 0, RX_BUFFER_LENGTH);
-                RxMessageLength = 0;
+                lock (ReceivedBytes)
+                {
+                    RX_ready = false;
+                    Array.Clear(ReceivedBytes, 0, RX_BUFFER_LENGTH);
+                    RxMessageLength = 0;
+                    RxRequestNumber = -1;
+                }
                 if (!RetryPending)
                 {
                     ResponseAvailable = GetCommand(out DataToTransmit);
@@ -49,6 +54,7 @@ namespace Connections
 
                 if (RetryPending | ResponseAvailable)
                 {
+                    RxRequestNumber = DataToTransmit.TxCommand[3];
                     try
                     {
                         TxConnection.Send(DataToTransmit.TxCommand, DataToTransmit.TxCommand.Length);
@@ -109,10 +115,20 @@ namespace Connections
             RxSocket.Bind(e);
             IPEndPoint newClientEP = new IPEndPoint(IPAddress.Any, 0);
             EndPoint ep = newClientEP;
+            byte[] frame = new byte[RX_BUFFER_LENGTH];
             while (true)
             {
-                RxMessageLength = RxSocket.ReceiveFrom(ReceivedBytes, ref ep);
-                RX_ready = true;
+                int length = RxSocket.ReceiveFrom(frame, ref ep);
+                lock (ReceivedBytes)
+                {
+                    // solo la risposta al comando in attesa: la scheda rimanda il numero di richiesta nel byte 3
+                    if (!RX_ready && length > 3 && frame[3] == RxRequestNumber)
+                    {
+                        Array.Copy(frame, ReceivedBytes, length);
+                        RxMessageLength = length;
+                        RX_ready = true;
+                    }
+                }
             }
         }
 

@@ -95,7 +95,8 @@ public class AcquisitionAnalysisTests : IDisposable
 
         byte[] sent = Acquisition(0x10, 0x02, (300, 30), (400, 200), (300, 30));
         NetworkConnection tcp = new NetworkConnection(port, 1, 0, "");
-        tcp.StartListening();
+        Assert.True(tcp.StartListening());
+        Assert.False(new NetworkConnection(port, 1, 0, "").StartListening()); // port taken: the receive loop is told
         Task sender = Task.Run(() =>
         {
             using (TcpClient client = new TcpClient())

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using Connections;
 using Ipc600;
@@ -28,11 +29,16 @@ public class BoardCommandSequenceTests
         Assert.Equal(new[] { "FUNCTION_MODE20", "PARAMETERS BANK 15;3;1", "PARAMETERS BANK 26;2;0", "ABS_MOVE144",
             "ABS_MOVE1726", "START_ANGLE48;1;15;52", "ABS_MOVE18350", "ABS_MOVE1900", "ABS_MOVE0300", "ABS_MOVE29800",
             "INJ_DRIVE20" }, Seq());
+        mbb.SendTimingParams("5;3;1", "6;2;0", 4, 48f, 52f, 350, 900, 300, 800);
+        Assert.Equal(new[] { "ABS_MOVE144", "START_ANGLE48;1;15;52", "ABS_MOVE18350", "ABS_MOVE1900", "ABS_MOVE0300",
+            "ABS_MOVE29800" }, Seq());
 
         // piezo, injector drive not enabled
         mbb.SendPiezoParams(true, false, "7;1", 6, 120f, 400, false);
         Assert.Equal(new[] { "FUNCTION_MODE20", "RL_STATUS1", "PARAMETERS BANK 27;1", "ABS_MOVE146", "ABS_MOVE179",
             "START_ANGLE1;120", "ABS_MOVE29400" }, Seq());
+        mbb.SendThresholdParams("7;1", 6, 120f, 400);
+        Assert.Equal(new[] { "ABS_MOVE146", "START_ANGLE0;;;0;1;15;120", "ABS_MOVE29400" }, Seq());
 
         // BIP test: waits for the board's answer until the relays are set again
         mbb.SendSwitchCommand("8;4", 4, 30f, true);
@@ -50,6 +56,38 @@ public class BoardCommandSequenceTests
         Assert.Equal(new[] { "INJ_DRIVE10" }, Seq());
         mbb.SendCodeCommand(7);
         Assert.Equal(new[] { "REQ_MEAS_RES7" }, Seq());
+    }
+
+    [Fact]
+    public void TheWindowsClientMadeWithTheBoardAddressBuildsSequencesToo()
+    {
+        // as at the program's start, before any other client: no sequence list yet
+        typeof(MbbCommandClient).GetField("local_sequence", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        MbbCommandClient mbb = new MbbCommandClient("127.0.0.1", "1");
+        mbb.SendCodeCommand(7);
+        Assert.Equal(new[] { "REQ_MEAS_RES7" }, mbb.GetSequence());
+    }
+}
+
+public class CyclicCommandsTests
+{
+    // the link's command lists without a board
+    sealed class Link : Communication
+    {
+        public override void Connect() { }
+        public override void Disconnect() { }
+        public string Next() => GetCommand(out TxElement c) ? Encoding.ASCII.GetString(c.TxCommand, 10, c.TxCommand.Length - 16) : null;
+    }
+
+    [Fact]
+    public void MoreThanFifteenCyclicCommandsAreSentInTurn()
+    {
+        Link link = new Link();
+        for (int i = 0; i < 16; i++)
+            link.SetCyclicalCommand("CMD" + i, null);
+        for (int i = 0; i < 16; i++)
+            Assert.Equal("CMD" + i, link.Next());
+        Assert.Equal("CMD0", link.Next());
     }
 }
 
@@ -124,7 +162,7 @@ public class BoardLinkTests : IClassFixture<BoardLink>
     }
 
     [Fact]
-    public void BadChecksumAndSilenceGiveTheirStatusAndNoAnswer()
+    public void BadChecksumSilenceAndAnotherRequestsAnswerGiveTheirStatusAndNoAnswer()
     {
         int from = link.Ui.Count;
         link.Board.Answer("bad");
@@ -133,9 +171,17 @@ public class BoardLinkTests : IClassFixture<BoardLink>
         link.Board.Answer("mute");
         int mute = link.Ui.Wait(bad, Lan("RECEIVE_ERROR"), "RECEIVE_ERROR");
         link.Board.Answer("ok");
-        link.Ui.Wait(mute, Lan("CONNECTION_OK"), "the link going up again");
+        int up = link.Ui.Wait(mute, Lan("CONNECTION_OK"), "the link going up again");
 
         Assert.DoesNotContain(link.Ui.Range(bad, mute), m => m.id_message == (int)IdThMessage.MSG_FROM_MBB);
+
+        // a late answer carries an earlier request's number: it is not the answer to the command just sent
+        link.Board.Answer("stale");
+        int stale = link.Ui.Wait(up, Lan("RECEIVE_ERROR"), "RECEIVE_ERROR on answers to another request");
+        Thread.Sleep(1000);
+        Assert.DoesNotContain(link.Ui.Range(stale, link.Ui.Count), m => m.id_message == (int)IdThMessage.MSG_FROM_MBB);
+        link.Board.Answer("ok");
+        link.Ui.Wait(stale, Lan("CONNECTION_OK"), "the link going up once more");
     }
 }
 

@@ -12,7 +12,8 @@ using System.Text;
 /// (10.211.N.1 here, 10.211.N.2 in the namespace, N and the names taken from the process id so that two runs on
 /// one host keep apart), on a port free here. It prints every frame it gets and answers it with a frame of the
 /// same format (request number echoed at byte 3, XOR checksum) carrying "ACK " + the command; told "bad" it spoils
-/// the checksum, told "mute" it does not answer, told "ok" it answers well again.
+/// the checksum, told "mute" it does not answer, told "stale" it answers with the previous request's number (as a
+/// late answer does), told "ok" it answers well again.
 /// </summary>
 public sealed class BoardPeer : IDisposable
 {
@@ -39,6 +40,7 @@ public sealed class BoardPeer : IDisposable
             if mode == "mute": continue
             a = bytearray(10) + b"ACK " + f[10:-6] + bytearray(6)
             a[0], a[1], a[3] = 0x10, len(a), f[3]
+            if mode == "stale": a[3] = (f[3] + 14) % 15
             for b in bytes(a): a[2] ^= b
             if mode == "bad": a[2] ^= 0x55
             s.sendto(a, (host, port))
@@ -82,7 +84,7 @@ public sealed class BoardPeer : IDisposable
         }
     }
 
-    /// <summary>"ok", "bad" (wrong checksum) or "mute" (no answer).</summary>
+    /// <summary>"ok", "bad" (wrong checksum), "mute" (no answer) or "stale" (another request's number).</summary>
     public void Answer(string mode)
     {
         peer.StandardInput.WriteLine(mode);

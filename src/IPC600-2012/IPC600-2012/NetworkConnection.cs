@@ -16,17 +16,22 @@ internal class NetworkConnection
 	{
 	}
 
-	public void StartListening()
+	public bool StartListening()
 	{
+		bool result;
 		try
 		{
 			listner = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			listner.Bind(new IPEndPoint(IPAddress.Any, port));
 			listner.Listen(max_connessioni);
+			result = true;
 		}
 		catch (Exception)
 		{
+			listner?.Close();
+			result = false;
 		}
+		return result;
 	}
 
 	public bool TryBindListener()
@@ -42,6 +47,7 @@ internal class NetworkConnection
 		}
 		catch (Exception)
 		{
+			listner?.Close();
 			result = false;
 		}
 

@@ -128,7 +128,7 @@ class MbbCommandClient : CommunicationMember
         local_sequence = new List<string>();
     }
 
-    public MbbCommandClient(String ip, String port) : base()
+    public MbbCommandClient(String ip, String port) : this()
     {
         MBB2008_ipaddr = ip;
         MBB2008_port = port;
@@ -326,7 +326,7 @@ class MbbCommandClient : CommunicationMember
         local_sequence.Clear();
 
         local_sequence.Add(sintaxCmd[(int)CommandCode.WRITE_REG] + NUMSTK + numInj.ToString());
-        local_sequence.Add(sintaxCmd[(int)CommandCode.START_ANGLE] + IpcOutputVoltage_1.ToString() + "15;1;;" + IpcOutputVoltage_2.ToString());
+        local_sequence.Add(sintaxCmd[(int)CommandCode.START_ANGLE] + IpcOutputVoltage_1.ToString() + ";1;15;" + IpcOutputVoltage_2.ToString());
         local_sequence.Add(sintaxCmd[(int)CommandCode.WRITE_REG] + TINRUSH2_BR1 + tInRush_1.ToString());
         local_sequence.Add(sintaxCmd[(int)CommandCode.WRITE_REG] + THOLD_BR1 + tHold_1.ToString());
         local_sequence.Add(sintaxCmd[(int)CommandCode.WRITE_REG] + TINRUSH2_BR2 + tInRush_2.ToString());
@@ -355,7 +355,7 @@ class MbbCommandClient : CommunicationMember
         local_sequence.Clear();
 
         local_sequence.Add(sintaxCmd[(int)CommandCode.WRITE_REG] + NUMSTK + numInj.ToString());
-        local_sequence.Add(sintaxCmd[(int)CommandCode.START_ANGLE] + "0;;;0;1;15" + IpcOutputVoltage.ToString());
+        local_sequence.Add(sintaxCmd[(int)CommandCode.START_ANGLE] + "0;;;0;1;15;" + IpcOutputVoltage.ToString());
         local_sequence.Add(sintaxCmd[(int)CommandCode.WRITE_REG] + THOLD_BR2 + tHold.ToString());
     }
 

@@ -126,6 +126,7 @@ internal class MessageQueues
                         MsgQueue5 = new Queue();
                         break;
                 }
+                result = true;
             }
             catch
             {
