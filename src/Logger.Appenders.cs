@@ -24,10 +24,11 @@ internal partial class LogSetup
         hierarchy.Configured = true;
     }
 
-    // file proprio del logger name, più i file comuni del root (additività aa)
+    // file proprio del logger name, più i file comuni del root (additività aa), configurati una volta sola
     public static void ConfigureLogger(string name, string path, bool aa)
     {
-        ConfigureAppenders(Level.All.Name, path, false);
+        if (!LogManager.GetRepository().Configured)
+            ConfigureAppenders(Level.All.Name, path, false);
         ((Logger)LogManager.GetLogger(name).Logger).AddAppender(CreateFileAppender(name, path, AppenderType.DebugFileAppender, false, false, defaul_max_size, default_max_roll_backup));
         SetLoggerAdditivity(aa, name);
     }

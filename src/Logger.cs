@@ -23,7 +23,7 @@ internal partial class LogSetup
         appender.Name = String.Format("{0}-{1}", name, type);
         appender.File = String.Format(@"{0}\{1}", fileName, name + ".log");
         appender.Encoding = Encoding.UTF8;
-        appender.RollingStyle = RollingFileAppender.RollingMode.Date;
+        appender.RollingStyle = RollingFileAppender.RollingMode.Composite;
         appender.DatePattern = @"dd.MM.yyyy";
         appender.MaxSizeRollBackups = roll_count;
         appender.MaximumFileSize = fs;
@@ -39,7 +39,7 @@ internal partial class LogSetup
         else if (type == AppenderType.FatalFileAppender)
             appender.Threshold = log4net.Core.Level.Fatal;
         else if (type == AppenderType.AllFileAppender)
-            appender.Threshold = log4net.Core.Level.Error;
+            appender.Threshold = log4net.Core.Level.All;
         // Настраиваем Layout, т.е. то как строки будут выглядеть в логах.
         var layout = new PatternLayout();
         string strpattern = "[%date{yyyy-MM-dd ddd HH:mm:ss.fff}] [t=%thread] [%logger] [%level] [%message]";
@@ -89,7 +89,7 @@ internal partial class LogSetup
 
     public static void LogDebug(string message)
     {
-        var logger = LogManager.GetLogger("AVRejcet:");
+        var logger = LogManager.GetLogger("AVReject:");
         logger.Debug(message);
     }
 

@@ -20,7 +20,7 @@ internal sealed class TypeMatchBinder : Binder {
     public override FieldInfo BindToField(BindingFlags bindingAttr, FieldInfo[] match, object value, CultureInfo culture) {
         for (int i = 0; i < match.Length; i++) {
             FieldInfo field = match[i];
-            if (field.FieldType.Equals(value.GetType())) {
+            if (value == null ? !field.FieldType.IsValueType : field.FieldType.Equals(value.GetType())) {
                 return field;
             }
         }
@@ -91,7 +91,7 @@ internal sealed class TypeMatchBinder : Binder {
             return false;
         }
         for (int i = 0; i < parameters.Length; i++) {
-            if (!parameters[i].ParameterType.Equals(values[i].GetType())) {
+            if (values[i] == null ? parameters[i].ParameterType.IsValueType : !parameters[i].ParameterType.Equals(values[i].GetType())) {
                 return false;
             }
         }
@@ -290,7 +290,7 @@ internal abstract class ChainedNode : TypeSignature {
     }
     public override bool IsFunctionPointer {
         get {
-            bool e = true;
+            bool e = false;
             return e;
         }
     }

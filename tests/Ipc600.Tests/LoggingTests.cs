@@ -17,6 +17,8 @@ public class LoggingTests
         try
         {
             LogSetup.ConfigureLogger("IPC600WorkLog", path, true);
+            LogSetup.ConfigureLogger("IPC600completeLog", path, true);       // a second logger: the root keeps one set of files
+            Assert.Equal(5, ((Hierarchy)LogManager.GetRepository()).Root.Appenders.Count);
             LogManager.GetLogger("IPC600WorkLog").Info("work: started");     // MainWindow.PrintLog
             LogManager.GetLogger("IPC600ErrorLog").Error("error: no board"); // MainWindow.PrintLogError
             LogManager.GetLogger("IPC600DebugLog").Debug("debug: frame");    // MainWindow.PrintLogDebug

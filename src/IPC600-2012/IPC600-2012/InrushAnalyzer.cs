@@ -223,7 +223,7 @@ internal class InrushAnalyzer
 					}
 				}
 				found = false;
-				for (i = 0; i < val_tmpT4.Length; i++)
+				for (i = 0; i < secondIndex; i++)
 				{
 					if (val_tmpT4[i] <= riseLevel)
 					{
@@ -410,7 +410,7 @@ internal class InrushAnalyzer
 				}
 			}
 			found = false;
-			for (i = 0; i < val3.Length; i++)
+			for (i = 0; i < secondIndex; i++)
 			{
 				if (val3[i] <= lowThreshold)
 				{
@@ -478,7 +478,7 @@ internal class InrushAnalyzer
 		int num = 0;
 		if (File.Exists(path))
 		{
-			BinaryReader binaryReader = new BinaryReader(File.OpenRead(path));
+			using BinaryReader binaryReader = new BinaryReader(File.OpenRead(path));
 			_ = binaryReader.BaseStream.Length;
 			byte low = binaryReader.ReadByte();
 			byte high = binaryReader.ReadByte();
@@ -595,7 +595,7 @@ internal class InrushAnalyzer
 			}
 			else if (testName == StringResources.GetString(547))
 			{
-				BinaryReader binaryReader = new BinaryReader(File.Open(filePath, FileMode.Open));
+				using BinaryReader binaryReader = new BinaryReader(File.Open(filePath, FileMode.Open));
 				int length = (int)binaryReader.BaseStream.Length;
 				binaryReader.ReadByte();
 				binaryReader.ReadByte();

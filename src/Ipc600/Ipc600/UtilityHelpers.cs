@@ -42,7 +42,8 @@ static partial class UtilityHelpers
 		DateTime networkTime = Convert.ToDateTime(StringResources.GetString(791));
 		try
 		{
-			networkTime = DateTime.ParseExact(((HttpWebRequest)WebRequest.Create(StringResources.GetString(878))).GetResponse().Headers[StringResources.GetString(841)], StringResources.GetString(844), (IFormatProvider)CultureInfo.InvariantCulture.DateTimeFormat, (DateTimeStyles)ResourceAccessor.GetInt(93));
+			using WebResponse response = ((HttpWebRequest)WebRequest.Create(StringResources.GetString(878))).GetResponse();
+			networkTime = DateTime.ParseExact(response.Headers[StringResources.GetString(841)], StringResources.GetString(844), (IFormatProvider)CultureInfo.InvariantCulture.DateTimeFormat, (DateTimeStyles)ResourceAccessor.GetInt(93));
 		}
 		catch
 		{
@@ -94,9 +95,12 @@ static partial class UtilityHelpers
 	public static string GetWmiPropertyValue()
 	{
 		string empty = string.Empty;
-		foreach (ManagementBaseObject item in new ManagementObjectSearcher(StringResources.GetString(7361)).Get())
+		using ManagementObjectSearcher searcher = new ManagementObjectSearcher(StringResources.GetString(7361));
+		using ManagementObjectCollection results = searcher.Get();
+		foreach (ManagementBaseObject item in results)
 		{
 			empty = (string)((ManagementObject)item)[StringResources.GetString(7215)];
+			item.Dispose();
 			break;
 		}
 		return empty;
@@ -112,8 +116,7 @@ static partial class UtilityHelpers
 
 	public static string GenerateRandomBase64(int length)
 	{
-		Random random = new Random();
-		byte[] array = new byte[random.Next(length)];
+		byte[] array = new byte[length];
 		using (RandomNumberGenerator generator = RandomNumberGenerator.Create())
 		{
 			generator.GetBytes(array);
@@ -147,7 +150,7 @@ static partial class UtilityHelpers
 	public static object DeserializeXml<T>(string xml)
 	{
 		object val;
-		using (XmlReader xmlReader = XmlReader.Create(xml))
+		using (XmlReader xmlReader = XmlReader.Create(new StringReader(xml)))
 		{
 			val = new XmlSerializer(typeof(T)).Deserialize(xmlReader);
 		}
@@ -244,7 +247,7 @@ static partial class UtilityHelpers
 		double[] result = new double[ResourceAccessor.GetInt(1)];
 		if (File.Exists(path))
 		{
-			BinaryReader binaryReader = new BinaryReader(File.Open(path, (FileMode)ResourceAccessor.GetInt(9)));
+			using BinaryReader binaryReader = new BinaryReader(File.Open(path, (FileMode)ResourceAccessor.GetInt(9)));
 			int num = (int)binaryReader.BaseStream.Length;
 			binaryReader.ReadByte();
 			binaryReader.ReadByte();
@@ -283,7 +286,7 @@ static partial class UtilityHelpers
 		double[] result = new double[ResourceAccessor.GetInt(1)];
 		if (File.Exists(path))
 		{
-			BinaryReader binaryReader = new BinaryReader(File.Open(path, (FileMode)ResourceAccessor.GetInt(9)));
+			using BinaryReader binaryReader = new BinaryReader(File.Open(path, (FileMode)ResourceAccessor.GetInt(9)));
 			int num = (int)binaryReader.BaseStream.Length;
 			binaryReader.ReadByte();
 			binaryReader.ReadByte();
@@ -342,7 +345,7 @@ static partial class UtilityHelpers
 		double[] array = new double[ResourceAccessor.GetInt(1)];
 		if (File.Exists(path))
 		{
-			BinaryReader binaryReader = new BinaryReader(File.Open(path, (FileMode)ResourceAccessor.GetInt(9)));
+			using BinaryReader binaryReader = new BinaryReader(File.Open(path, (FileMode)ResourceAccessor.GetInt(9)));
 			int num = (int)binaryReader.BaseStream.Length;
 			binaryReader.ReadByte();
 			binaryReader.ReadByte();
@@ -401,7 +404,7 @@ static partial class UtilityHelpers
 		byte[] array = new byte[ResourceAccessor.GetInt(1)];
 		if (File.Exists(path))
 		{
-			BinaryReader binaryReader = new BinaryReader(File.Open(path, (FileMode)ResourceAccessor.GetInt(9)));
+			using BinaryReader binaryReader = new BinaryReader(File.Open(path, (FileMode)ResourceAccessor.GetInt(9)));
 			int num = (int)binaryReader.BaseStream.Length;
 			binaryReader.ReadByte();
 			binaryReader.ReadByte();
@@ -552,7 +555,7 @@ static partial class UtilityHelpers
 				grid.ScrollIntoView(rowContainer, grid.Columns[column]);
 				dataGridCellsPresenter = FindVisualChild<DataGridCellsPresenter>(rowContainer);
 			}
-			return (DataGridCell)dataGridCellsPresenter.ItemContainerGenerator.ContainerFromIndex(column);
+			return (DataGridCell)dataGridCellsPresenter?.ItemContainerGenerator.ContainerFromIndex(column);
 		}
 		return null;
 	}

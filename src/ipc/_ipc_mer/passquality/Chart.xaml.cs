@@ -41,6 +41,7 @@ namespace Ipc600
         }
         private void ChartWindow_Closed(object sender, EventArgs e)
         {
+            dispatcherTimer?.Stop();
             MainWindow.CloseChart();
         }
 
@@ -145,7 +146,7 @@ namespace Ipc600
 
                     File.Copy(target, @".ipc_mer/passquality/temp.txt", true);
                     Thread.Sleep(369);
-                    BinaryReader br = new BinaryReader(File.Open(@".ipc_mer/passquality/temp.txt", FileMode.Open));
+                    using BinaryReader br = new BinaryReader(File.Open(@".ipc_mer/passquality/temp.txt", FileMode.Open));
                     int arrayLen = (int)br.BaseStream.Length;
                     br.ReadByte();
                     br.ReadByte();
@@ -174,9 +175,9 @@ namespace Ipc600
                                 ct3++;
                             }
                         }
-                        mycharts = new double[double_rcount_2.Length / 20 + 1];
+                        mycharts = new double[ct3 / 20 + 1];
                         ck_coun = 0;
-                        for (int m = 0; m < double_rcount_2.Length; m = m + 20)
+                        for (int m = 0; m < ct3; m = m + 20)
                         {
                             mycharts[ck_coun] = double_rcount_2[m];
                             ck_coun = ck_coun + 1;
