@@ -106,4 +106,6 @@ internal class AppConfig
     public static int ReadIntSettingP() { return ReadSettingInt("cfg_com_number"); }
 
     public static string ReadStringSettingC() { return ReadSetting("cloud_informer"); }
+
+    public static string ReadStringSettingD() { return ReadSetting("admin_password"); }
 }

@@ -387,6 +387,7 @@ namespace Ipc600
                             {
                                 Directory.CreateDirectory(folder);
                             }
+                            folder += Path.DirectorySeparatorChar;
 
                             InjectorDescription injector_desc = InjectorConfigLoader.GetInjector();
                             string indexes = injector_desc.Model + "_" + injector + "_";
@@ -466,7 +467,7 @@ namespace Ipc600
                 TimingResult report = meas_time.BuildPointResult(path, resu);
                 NamedTime t3t4 = default(NamedTime);
                 t3t4.name = "";
-                if (resu.Description.Contains("T3"))
+                if (resu.Description.Replace("SC_T3", "").Contains("T3"))
                 {
                     t3t4.name = "NormalCurrent_T3";
                     t3t4.time = report.NcvTime3;
@@ -474,7 +475,7 @@ namespace Ipc600
                     method += "_NCV_t3";
                 }
 
-                if (resu.Description.Contains("T4"))
+                if (resu.Description.Replace("SC_T4", "").Contains("T4"))
                 {
                     t3t4.name = "NormalCurrent_T4";
                     t3t4.time = report.NcvTime4;

@@ -9,7 +9,7 @@ internal class LiteDbStore {
     public bool SaveIdentity(string serial) {
         bool fl = true;
         try {
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var col = liteDB.GetCollection<Identity>(StringResources.GetString(1088), (LiteDB.BsonAutoId)ResourceAccessor.GetInt(20));//create or return collection
             if (col.Query().Exists()){
                 var list = col.Query().ToList();
@@ -24,7 +24,7 @@ internal class LiteDbStore {
         }return fl;
     }public void SaveDataExpLicense() {
         try {
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var col = liteDB.GetCollection<DataExpLicense>();//create or return collection
             if (col.Query().Exists()){
                 var list = col.Query().ToList();
@@ -41,7 +41,7 @@ internal class LiteDbStore {
     //* Report *
     public void SaveCustomReport(string name, string address, string note) {
         try {
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var col = liteDB.GetCollection<CustomReport>();//create or return collection
             if (col.Query().Exists()){
                 var list = col.Query().ToList();
@@ -59,7 +59,7 @@ internal class LiteDbStore {
     public CustomReport LoadCustomReport() {
         var crep = new CustomReport();
         try{
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var res = liteDB.GetCollection<CustomReport>();//create or return collection
             if (res.Query().Exists()){
                 var list = res.Query().ToList();
@@ -80,7 +80,7 @@ internal class LiteDbStore {
     //* Zero Cable *
     public void SaveZeroCable(byte number_of_coil, float zero_cable1, float zero_cable2) {
         try {
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var col = liteDB.GetCollection<ZeroCable>();//create or return collection
             if (col.Query().Exists()){
                 var list = col.Query().ToList();
@@ -98,7 +98,7 @@ internal class LiteDbStore {
     public ZeroCable LoadZeroCable() {
         var zcd = new ZeroCable();
         try{
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var res = liteDB.GetCollection<ZeroCable>();//create or return collection
             if (res.Query().Exists()){
                 var list = res.Query().ToList();
@@ -118,7 +118,7 @@ internal class LiteDbStore {
     //* T3T4 *
     public void SavePressureTorqueRecord(T3T4 model) {
         try{
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var itemscol = liteDB.GetCollection<T3T4>();
             if (itemscol.Query().Exists()){
                 var exists = false;
@@ -164,7 +164,7 @@ internal class LiteDbStore {
     public T3T4 FindPressureTorqueRecordByFamily(string family) {
         var calibration = new T3T4();
         try {
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var itemscol = liteDB.GetCollection<T3T4>();
             if (itemscol.Query().Exists()){
                 var list = itemscol.Query().ToList();
@@ -189,7 +189,7 @@ internal class LiteDbStore {
     }
     public void AddHistoryData(HistoryData recordData) {
         try{
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var itemscol = liteDB.GetCollection<HistoryData>();//create or return collection
             itemscol.Insert(recordData);
             liteDB.Dispose();
@@ -200,7 +200,7 @@ internal class LiteDbStore {
     public string LoadHistoryData(ref System.Collections.Generic.List<HistoryData> HD) {
         string err = "";
         try {
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var itemscol = liteDB.GetCollection<HistoryData>();
             HD = itemscol.Query().ToList();
             liteDB.Dispose();
@@ -209,7 +209,7 @@ internal class LiteDbStore {
     }
     public void SaveInjectorItems(System.Collections.Generic.List<InjectorItems> items) {
         try{
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var itemscol = liteDB.GetCollection<InjectorItems>();//create or return collection
             foreach (var item in items){
                 itemscol.Insert(item);
@@ -220,7 +220,7 @@ internal class LiteDbStore {
     }
     public void SavePumpItems(System.Collections.Generic.List<PumpItems> items) {
         try{
-            var liteDB = new LiteDB.LiteDatabase(connectionString);
+            using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var itemscol = liteDB.GetCollection<PumpItems>();//create or return collection
             foreach (var item in items){
                 itemscol.Insert(item);

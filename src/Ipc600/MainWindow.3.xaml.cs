@@ -159,14 +159,14 @@ namespace Ipc600
 			{
 				if (Path.GetExtension(address).ToLower() == ".csv")
 				{
-					string s = new StreamReader(address).ReadToEnd();
+					string s = File.ReadAllText(address);
 					char separator = '\u0017';
 					List<double> list = this.SplitToDoubleList(s, separator);
 					this.chart.Series[0].ItemsSource = list;
 				}
 				else
 				{
-					BinaryReader binaryReader = new BinaryReader(File.Open(address, FileMode.Open));
+					using BinaryReader binaryReader = new BinaryReader(File.Open(address, FileMode.Open));
 					int num2 = (int)binaryReader.BaseStream.Length;
 					byte b = binaryReader.ReadByte();
 					binaryReader.ReadByte();
@@ -252,8 +252,9 @@ namespace Ipc600
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Warning);
 			}
 		}
 

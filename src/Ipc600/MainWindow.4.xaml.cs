@@ -40,6 +40,12 @@ namespace Ipc600
                 tcp_Sock.CloseListener();
                 dispatcherTimer.Stop();
                 modbusClient.Disconnect();
+            }
+            catch {
+
+            }
+            try
+            {
                 run_th_tcp = false;
 
                 ThMessage tm = new ThMessage();
@@ -437,6 +443,7 @@ namespace Ipc600
             catch (Exception ex)
             {
                 PrintLog(Inj_Ipc600.Properties.Resources.ReportGenerateError + ex.Message);
+                document.Blocks.Add(new Paragraph(new Run(Inj_Ipc600.Properties.Resources.ReportGenerateError + ex.Message)));
             }
 
 
@@ -496,7 +503,7 @@ namespace Ipc600
         }
         private void VerifyPasswordAndClose(object sender, RoutedEventArgs e)
         {
-            if (passwordBox.Password == Inj_Ipc600.Properties.Resources.SystemAdminPassword)
+            if (passwordBox.Password == AppConfig.ReadStringSettingD())
             {
                 buttonSendEncoder.IsEnabled = true;
                 textBoxEncoderVal.IsReadOnly = false;
@@ -521,8 +528,7 @@ namespace Ipc600
 
            if (str_update!= "")
            {
-           int int_update = Convert.ToInt32(str_update);
-                if(int_update>=AppConfig.ReadIntSettingG()&&  int_update<=AppConfig.ReadIntSettingF())
+                if(int.TryParse(str_update, out int int_update) && int_update>=AppConfig.ReadIntSettingG()&&  int_update<=AppConfig.ReadIntSettingF())
                 {
                     modbusClient.SendWithParameter(str_update);
                     Xceed.Wpf.Toolkit.MessageBox.Show(Inj_Ipc600.Properties.Resources.AckUpdateSuccessful, 

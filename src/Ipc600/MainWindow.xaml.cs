@@ -320,8 +320,9 @@ namespace Ipc600
                     modbusClient.Connect();
                     modbusClient.StartBufferAcquisition();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    PrintLogError("Board connection error: " + ex.Message);
                 }
                 LoadKeysFromFile();
                 modbusClient.QueryFirmwareVersion();

@@ -10,13 +10,14 @@ using Xunit;
 public class StorageTests : IDisposable
 {
     private readonly string root = Path.Combine(Path.GetTempPath(), "ipc600-db-" + Guid.NewGuid().ToString("N"));
-    private readonly string connstr;
+    private readonly string connstr, dbFile;
 
     public StorageTests()
     {
         string data = Path.Combine(root, "Data") + Path.DirectorySeparatorChar;
         Directory.CreateDirectory(data);
-        connstr = "Filename=" + data + "TorlalorDb.db4o";
+        dbFile = data + "TorlalorDb.db4o";
+        connstr = "Filename=" + dbFile;
     }
 
     public void Dispose() { Directory.Delete(root, true); }
@@ -25,6 +26,31 @@ public class StorageTests : IDisposable
     {
         using (LiteDatabase db = new LiteDatabase(connstr))
             return (collection == null ? db.GetCollection<T>() : db.GetCollection<T>(collection)).FindAll().ToList();
+    }
+
+    // handles this process holds on the database file
+    private int OpenHandles() => Directory.GetFiles("/proc/self/fd").Count(fd => new FileInfo(fd).LinkTarget == dbFile);
+
+    [Fact]
+    public void AFailedSaveOrLoadLeavesTheDatabaseFileClosed()
+    {
+        LiteDbStore store = new LiteDbStore(connstr);
+        store.SavePressureTorqueRecord(new T3T4 { family = "FAM_A" });
+        using (LiteDatabase db = new LiteDatabase(connstr))
+        {
+            db.GetCollection(StringResources.GetString(1088)).Insert(new BsonDocument { ["serial"] = "SN-1", ["currdatetime"] = "not a date" });
+            db.GetCollection("HistoryData").Insert(new BsonDocument { ["_id"] = 1, ["t3t4"] = "not a record" });
+        }
+
+        Assert.False(store.SaveIdentity("SN-2"));
+        Assert.Equal(0, OpenHandles());
+        store.SavePressureTorqueRecord(new T3T4 { Id = 1, family = "FAM_B" }); // a new family under a taken Id
+        Assert.Equal(0, OpenHandles());
+        List<HistoryData> history = null;
+        Assert.NotEqual("", store.LoadHistoryData(ref history));
+        Assert.Equal(0, OpenHandles());
+        store.SaveInjectorItems(new List<InjectorItems> { new InjectorItems { Id = 7 }, new InjectorItems { Id = 7 } });
+        Assert.Equal(0, OpenHandles());
     }
 
     [Fact]

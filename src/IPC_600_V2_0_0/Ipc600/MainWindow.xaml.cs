@@ -562,14 +562,6 @@ namespace Ipc600
                 }
             }
 
-            internal static string SystemAdminPassword
-            {
-                get
-                {
-                    return ResourceManager.GetString("SystemAdminPassword", resourceCulture);
-                }
-            }
-
             internal static string ValueShouldLiesBetween
             {
                 get
