@@ -54,6 +54,10 @@ namespace Ipc600
                 {
                     ledHpression.Background = new SolidColorBrush(Colors.Green);
                 }
+                else
+                {
+                    ledHpression.Background = new SolidColorBrush(Colors.Red);
+                }
                 if (encoder_present)
                 {
 

@@ -340,7 +340,7 @@ namespace Ipc600
                     {
                         InjectorConfigLoader.InjectorDescription curr = InjectorConfigLoader.GetInjector();
 
-                        if (curr_device_info.resistance1 != ResourceAccessor.GetFloat(3))
+                        if (Injectors.current_coil == 1 && curr_device_info.resistance1 != ResourceAccessor.GetFloat(3))
                         {
                             last_zero.zero_cable1 = resist;
                             curr_device_info.resistance1 = resist;
@@ -350,7 +350,7 @@ namespace Ipc600
                         else
                             zc.zero_cable1 = 0;
 
-                        if (curr_device_info.resistance2 != ResourceAccessor.GetFloat(3))
+                        if (Injectors.current_coil == ResourceAccessor.GetInt(4) && curr_device_info.resistance2 != ResourceAccessor.GetFloat(3))
                         {
                             last_zero.zero_cable2 = resist2;
                             curr_device_info.resistance2 = resist2;

@@ -102,7 +102,9 @@ public class AcquisitionAnalysisTests : IDisposable
             using (TcpClient client = new TcpClient())
             {
                 client.Connect(IPAddress.Loopback, port);
-                client.GetStream().Write(sent, 0, sent.Length);
+                client.GetStream().Write(sent, 0, 600); // the file arrives in two pieces, as over a LAN
+                System.Threading.Thread.Sleep(300);
+                client.GetStream().Write(sent, 600, sent.Length - 600);
             }
         });
 

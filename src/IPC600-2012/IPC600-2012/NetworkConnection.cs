@@ -107,9 +107,14 @@ internal class NetworkConnection
 
 	public void ReceiveFromClient(ref Socket s, ref byte[] data, ref int bytes)
 	{
+		bytes = 0;
 		try
 		{
-			bytes = s.Receive(data);
+			int read;
+			while (bytes < data.Length && (read = s.Receive(data, bytes, data.Length - bytes, SocketFlags.None)) > 0)
+			{
+				bytes += read;
+			}
 		}
 		catch (Exception)
 		{

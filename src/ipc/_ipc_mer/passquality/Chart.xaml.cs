@@ -131,13 +131,13 @@ namespace Ipc600
                 }
                 else
                 {
-                    DateTime create_1_ = DateTime.Now;
-                    DateTime create_3_ = DateTime.Now;
+                    DateTime create_1_ = DateTime.MinValue;
+                    DateTime create_3_ = DateTime.MinValue;
                     String target = "";
                     if (File.Exists(@".ipc_mer/passquality/3_size.txt"))
-                        create_1_ = File.GetLastWriteTime(@".ipc_mer/passquality/3_size.txt");
+                        create_3_ = File.GetLastWriteTime(@".ipc_mer/passquality/3_size.txt");
                     if (File.Exists(@".ipc_mer/passquality/1_size.txt"))
-                        create_3_ = File.GetLastWriteTime(@".ipc_mer/passquality/1_size.txt");
+                        create_1_ = File.GetLastWriteTime(@".ipc_mer/passquality/1_size.txt");
 
                     if (create_1_ < create_3_)
                         target = @".ipc_mer/passquality/3_size.txt";
