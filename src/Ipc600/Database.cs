@@ -17,7 +17,7 @@ internal class LiteDbStore {
                 col.Update(list);
             }else{
                 col.Insert(new Identity() {serial = serial, currdatetime = DateTime.Now });
-            }liteDB.Dispose();
+            }
         }catch (Exception Ex) {
             fl = false;
             LogSetup.LogError(StringResources.GetString(1113) + Ex.Message);
@@ -33,7 +33,7 @@ internal class LiteDbStore {
                 col.Update(list);
             }else{
                 col.Insert(new DataExpLicense() { ExpdateTime = LicenseReader.exp, id_device = LicenseReader.lic });
-            }liteDB.Dispose();
+            }
         }catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1109) + Ex.Message);
         }
@@ -51,7 +51,7 @@ internal class LiteDbStore {
                 col.Update(list);
             }else{
                 col.Insert(new CustomReport() {name = name, address = address, note = note});
-            }liteDB.Dispose();
+            }
         }catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1447) + Ex.Message);
         }
@@ -70,7 +70,7 @@ internal class LiteDbStore {
                 crep.name = StringResources.GetString(1420);
                 crep.address = StringResources.GetString(1434);
                 crep.note = StringResources.GetString(1515);
-            }liteDB.Dispose();
+            }
         }
         catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1518) + Ex.Message);
@@ -90,7 +90,7 @@ internal class LiteDbStore {
                 col.Update(list);
             }else{
                 col.Insert(new ZeroCable() { number_of_coil = number_of_coil, zero_cable1 = zero_cable1, zero_cable2 = zero_cable2 });
-            }liteDB.Dispose();
+            }
         }catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1527) + Ex.Message);
         }
@@ -109,7 +109,7 @@ internal class LiteDbStore {
                 zcd.number_of_coil = (byte)ResourceAccessor.GetInt(4);
                 zcd.zero_cable1 = ResourceAccessor.GetFloat(0);
                 zcd.zero_cable2 = ResourceAccessor.GetFloat(0);
-            }liteDB.Dispose();
+            }
         }catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1499) + Ex.Message);
         }
@@ -155,7 +155,7 @@ internal class LiteDbStore {
                 }
             }else{
                 itemscol.Insert(model);
-            }liteDB.Dispose();
+            }
         }
         catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1312) + Ex.Message);
@@ -180,7 +180,7 @@ internal class LiteDbStore {
                 }
             }else{
                 calibration.family = StringResources.GetString(1331);
-            }liteDB.Dispose();
+            }
         }
         catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1290) + Ex.Message);
@@ -192,7 +192,6 @@ internal class LiteDbStore {
             using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var itemscol = liteDB.GetCollection<HistoryData>();//create or return collection
             itemscol.Insert(recordData);
-            liteDB.Dispose();
         }catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1299) + Ex.Message);
         }
@@ -203,7 +202,6 @@ internal class LiteDbStore {
             using var liteDB = new LiteDB.LiteDatabase(connectionString);
             var itemscol = liteDB.GetCollection<HistoryData>();
             HD = itemscol.Query().ToList();
-            liteDB.Dispose();
         } catch (Exception Ex){err = Ex.Message;}
         return err;
     }
@@ -213,7 +211,7 @@ internal class LiteDbStore {
             var itemscol = liteDB.GetCollection<InjectorItems>();//create or return collection
             foreach (var item in items){
                 itemscol.Insert(item);
-            }liteDB.Dispose();
+            }
         }catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1380) + Ex.Message);
         }
@@ -224,7 +222,7 @@ internal class LiteDbStore {
             var itemscol = liteDB.GetCollection<PumpItems>();//create or return collection
             foreach (var item in items){
                 itemscol.Insert(item);
-            }liteDB.Dispose();
+            }
         }catch (Exception Ex) {
             LogSetup.LogError(StringResources.GetString(1356) + Ex.Message);
         }
