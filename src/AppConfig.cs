@@ -43,69 +43,69 @@ internal class AppConfig
         return false;
     }
 
-    public static int ReadIntSettingA() { return ReadSettingInt("stm_com_id"); }
+    public static int ReadFlowmeterKFactor() { return ReadSettingInt("stm_com_id"); }
 
-    public static int ReadIntSettingB() { return ReadSettingInt("baund_go"); }
+    public static int ReadBoardPort() { return ReadSettingInt("baund_go"); }
 
-    public static int ReadIntSettingC() { return ReadSettingInt("timer_port"); }
+    public static int ReadAcquisitionPort() { return ReadSettingInt("timer_port"); }
 
-    public static string ReadStringSettingA() { return ReadSetting("cfg_port"); }
+    public static string ReadBoardAddress() { return ReadSetting("cfg_port"); }
 
-    public static string ReadStringSettingB() { return ReadSetting("serverip"); }
+    public static string ReadBenchSerial() { return ReadSetting("serverip"); }
 
-    public static double ReadDoubleSettingA() { return ReadSettingDouble("filter_a"); }
+    public static double ReadSampleTime() { return ReadSettingDouble("filter_a"); }
 
-    public static int ReadIntSettingD() { return ReadSettingInt("portserver"); }
+    public static int ReadRiseThreshold() { return ReadSettingInt("portserver"); }
 
-    public static int ReadIntSettingE() { return ReadSettingInt("analog_in"); }
+    public static int ReadDropThreshold() { return ReadSettingInt("analog_in"); }
 
-    public static int ReadIntSettingF() { return ReadSettingInt("pause_to_meas"); }
+    public static int ReadEncoderMax() { return ReadSettingInt("pause_to_meas"); }
 
-    public static int ReadIntSettingG() { return ReadSettingInt("CAN_BUS"); }
+    public static int ReadEncoderMin() { return ReadSettingInt("CAN_BUS"); }
 
-    public static double ReadDoubleSettingB() { return ReadSettingDouble("lower_line_set"); }
+    public static double ReadLowerLine() { return ReadSettingDouble("lower_line_set"); }
 
-    public static double ReadDoubleSettingC() { return ReadSettingDouble("upper_line_set"); }
+    public static double ReadUpperLine() { return ReadSettingDouble("upper_line_set"); }
 
-    public static double ReadDoubleSettingD() { return ReadSettingDouble("zero_line_set"); }
+    public static double ReadZeroLine() { return ReadSettingDouble("zero_line_set"); }
 
-    public static bool ReadFlagSetting()
+    public static bool ReadEncoderPresent()
     {
         if (ReadSetting("Mono") == "true") return true;
         return false;
     }
 
-    public static int ReadIntSettingH() { return ReadSettingInt("baund_bismark"); }
+    public static int ReadPreloadMin() { return ReadSettingInt("baund_bismark"); }
 
-    public static int ReadIntSettingI() { return ReadSettingInt("science"); }
+    public static int ReadPreloadMax() { return ReadSettingInt("science"); }
 
-    public static int ReadIntSettingJ() { return ReadSettingInt("avreject"); }
+    public static int ReadSpeedMatch() { return ReadSettingInt("avreject"); }
 
-    public static bool ReadBoolSettingA() { return ReadSettingBool("cfg_use_mess"); }
+    public static bool ReadCompleteLog() { return ReadSettingBool("cfg_use_mess"); }
 
-    public static int ReadIntSettingK() { return ReadSettingInt("interface"); }
+    public static int ReadRangeRiseThreshold() { return ReadSettingInt("interface"); }
 
-    public static int ReadIntSettingL() { return ReadSettingInt("pos_meas_left"); }
+    public static int ReadRangeDropThreshold() { return ReadSettingInt("pos_meas_left"); }
 
-    public static int ReadIntSettingM() { return ReadSettingInt("pos_meas_right"); }
+    public static int ReadRangeAuxThreshold() { return ReadSettingInt("pos_meas_right"); }
 
-    public static int ReadIntSettingN() { return ReadSettingInt("dispers_coilmeas"); }
+    public static int ReadRangeLowThreshold() { return ReadSettingInt("dispers_coilmeas"); }
 
-    public static int ReadIntSettingO() { return ReadSettingInt("deviation_limit"); }
+    public static int ReadPressureAdcZero() { return ReadSettingInt("deviation_limit"); }
 
-    public static double ReadDoubleSettingE() { return ReadSettingDouble("pulse_max"); }
+    public static double ReadPressureScale() { return ReadSettingDouble("pulse_max"); }
 
-    public static double ReadDoubleSettingF() { return ReadSettingDouble("pulse_min"); }
+    public static double ReadPressureOffset() { return ReadSettingDouble("pulse_min"); }
 
-    public static double ReadDoubleSettingG() { return ReadSettingDouble("min_area"); }
+    public static double ReadStartAngleCorrection() { return ReadSettingDouble("min_area"); }
 
-    public static bool ReadBoolSettingB() { return ReadSettingBool("defecttest_without_defect"); }
+    public static bool ReadSkipResistanceCheck() { return ReadSettingBool("defecttest_without_defect"); }
 
-    public static bool ReadBoolSettingC() { return ReadSettingBool("verificate"); }
+    public static bool ReadMotorDriveEnabled() { return ReadSettingBool("verificate"); }
 
-    public static int ReadIntSettingP() { return ReadSettingInt("cfg_com_number"); }
+    public static int ReadMotorDrivePort() { return ReadSettingInt("cfg_com_number"); }
 
-    public static string ReadStringSettingC() { return ReadSetting("cloud_informer"); }
+    public static string ReadMotorDriveAddress() { return ReadSetting("cloud_informer"); }
 
-    public static string ReadStringSettingD() { return ReadSetting("admin_password"); }
+    public static string ReadAdminPassword() { return ReadSetting("admin_password"); }
 }

@@ -468,11 +468,11 @@ class InjectorConfigLoader
                     break;
                 case "0* FN COIL 1":
                     CurrTestData[index_last_test].COIL1_Start = ParseFloat(value);
-                    CurrTestData[index_last_test].COIL1_Start = CurrTestData[index_last_test].COIL1_Start + (float)Math.Round(AppConfig.ReadDoubleSettingG(), 2);
+                    CurrTestData[index_last_test].COIL1_Start = CurrTestData[index_last_test].COIL1_Start + (float)Math.Round(AppConfig.ReadStartAngleCorrection(), 2);
                     break;
                 case "0* FN COIL 2":
                     CurrTestData[index_last_test].COIL2_Start = ParseFloat(value);
-                    CurrTestData[index_last_test].COIL2_Start = CurrTestData[index_last_test].COIL2_Start + (float)Math.Round(AppConfig.ReadDoubleSettingG(), 2);
+                    CurrTestData[index_last_test].COIL2_Start = CurrTestData[index_last_test].COIL2_Start + (float)Math.Round(AppConfig.ReadStartAngleCorrection(), 2);
                     break;
                 case "Opening time- TRGTout COIL1":
                     CurrTestData[index_last_test].COIL1_OpeningTime = Convert.ToInt32(value);

@@ -160,7 +160,7 @@ namespace Ipc600
             manage_data_fromMBB = ResourceAccessor.GetInt(0) != 0;
             bool rpm_phase = ResourceAccessor.GetInt(0) != 0;
             bool both_coils = ResourceAccessor.GetInt(0) != 0;
-            int speed_match = AppConfig.ReadIntSettingJ();
+            int speed_match = AppConfig.ReadSpeedMatch();
             while (run_th)
             {
                 ThMessage th;

@@ -47,10 +47,10 @@ internal class InrushAnalyzer
     {
         string text = "checkValve";
         int num = (int)(ReadFileCode(text) * ResourceAccessor.GetDouble(28));
-        ComputeTimePoints(UtilityHelpers.LoadSignalFromFile(text, "_"), AppConfig.ReadDoubleSettingA(), ResourceAccessor.GetInt(276), num, ResourceAccessor.GetDouble(29), AppConfig.ReadIntSettingD(), AppConfig.ReadIntSettingE(), false, true, true, true, false);
+        ComputeTimePoints(UtilityHelpers.LoadSignalFromFile(text, "_"), AppConfig.ReadSampleTime(), ResourceAccessor.GetInt(276), num, ResourceAccessor.GetDouble(29), AppConfig.ReadRiseThreshold(), AppConfig.ReadDropThreshold(), false, true, true, true, false);
         text = "Starting_Datain";
         num = (int)(ReadFileCode(text) * ResourceAccessor.GetDouble(28));
-        ComputeTimePoints(UtilityHelpers.LoadSignalFromFile(text, "_"), AppConfig.ReadDoubleSettingA(), ResourceAccessor.GetInt(276), num, ResourceAccessor.GetDouble(29), AppConfig.ReadIntSettingD(), AppConfig.ReadIntSettingE(), false, true, true, true, false);
+        ComputeTimePoints(UtilityHelpers.LoadSignalFromFile(text, "_"), AppConfig.ReadSampleTime(), ResourceAccessor.GetInt(276), num, ResourceAccessor.GetDouble(29), AppConfig.ReadRiseThreshold(), AppConfig.ReadDropThreshold(), false, true, true, true, false);
     }
 
     public void RunDefaultAnalysis()
@@ -95,13 +95,13 @@ internal class InrushAnalyzer
             flag = true;
         }
 
-        if (AppConfig.ReadIntSettingD() == 0)
+        if (AppConfig.ReadRiseThreshold() == 0)
         {
-            result = ComputeTimePoints(UtilityHelpers.LoadSignalFromFile(path, "Gain1"), AppConfig.ReadDoubleSettingA(), record.COIL1_OpeningTime, num, record.COIL2_OpeningTime, sCV_PressureThreshold, nCV_PressureThreshold, flag, pressCheck, isT3T4, isAllineament, isAllineamentT3T4);
+            result = ComputeTimePoints(UtilityHelpers.LoadSignalFromFile(path, "Gain1"), AppConfig.ReadSampleTime(), record.COIL1_OpeningTime, num, record.COIL2_OpeningTime, sCV_PressureThreshold, nCV_PressureThreshold, flag, pressCheck, isT3T4, isAllineament, isAllineamentT3T4);
         }
         else
         {
-            result = ComputeTimePointsWithRange(UtilityHelpers.LoadSignalFromFile(path, "Gain1"), AppConfig.ReadDoubleSettingA(), record.COIL1_OpeningTime, num, record.COIL2_OpeningTime, AppConfig.ReadIntSettingK(), AppConfig.ReadIntSettingL(), AppConfig.ReadIntSettingM(), AppConfig.ReadIntSettingN(), flag, pressCheck, isT3T4, isAllineament, isAllineamentT3T4);
+            result = ComputeTimePointsWithRange(UtilityHelpers.LoadSignalFromFile(path, "Gain1"), AppConfig.ReadSampleTime(), record.COIL1_OpeningTime, num, record.COIL2_OpeningTime, AppConfig.ReadRangeRiseThreshold(), AppConfig.ReadRangeDropThreshold(), AppConfig.ReadRangeAuxThreshold(), AppConfig.ReadRangeLowThreshold(), flag, pressCheck, isT3T4, isAllineament, isAllineamentT3T4);
         }
         return result;
     }
@@ -427,7 +427,7 @@ internal class InrushAnalyzer
 		}
 
 		minValue = (int)Enumerable.Min(samples);
-		double alignLevel = AppConfig.ReadIntSettingD() + minValue;
+		double alignLevel = AppConfig.ReadRiseThreshold() + minValue;
 		for (i = 0; i < samples.Length; i++)
 		{
 			if (samples[i] >= alignLevel)
@@ -550,7 +550,7 @@ internal class InrushAnalyzer
 				double[] source = UtilityHelpers.LoadSmoothedDataWithWindow(filePath, ".Scan.", ResourceAccessor.GetInt(7));
 				InjectorConfigLoader.InjectionParameters[] array3 = new InjectorConfigLoader.InjectionParameters[2];
 				array3[0] = InjectorConfigLoader.GetInjectionParameters(0);
-				double sampleTime = AppConfig.ReadDoubleSettingA();
+				double sampleTime = AppConfig.ReadSampleTime();
 				int num4 = (int)(array3[0].tslopeup / sampleTime);
 				double[] array4 = new double[(int)((array3[0].tslopeup + (array3[0].tinrush2 - ResourceAccessor.GetInt(61))) / sampleTime) - num4];
 				for (int j = 0; j < array4.Length; j++)
@@ -574,7 +574,7 @@ internal class InrushAnalyzer
 				double[] source2 = UtilityHelpers.LoadSignalFromFile(filePath, "Datain");
 				InjectorConfigLoader.InjectionParameters[] array7 = new InjectorConfigLoader.InjectionParameters[2];
 				array7[0] = InjectorConfigLoader.GetInjectionParameters(0);
-				double sampleTime = AppConfig.ReadDoubleSettingA();
+				double sampleTime = AppConfig.ReadSampleTime();
 				int num4 = (int)(array7[0].tslopeup / sampleTime);
 				double[] array8 = new double[(int)((array7[0].tslopeup + array7[0].tinrush2) / sampleTime) - ResourceAccessor.GetInt(7) - num4];
 				for (int j = 0; j < array8.Length; j++)
@@ -603,7 +603,7 @@ internal class InrushAnalyzer
 				binaryReader.Close();
 				InjectorConfigLoader.InjectionParameters[] parameters = new InjectorConfigLoader.InjectionParameters[2];
 				parameters[0] = InjectorConfigLoader.GetInjectionParameters(0);
-				double sampleTime = AppConfig.ReadDoubleSettingA();
+				double sampleTime = AppConfig.ReadSampleTime();
 				int start = (int)((parameters[0].tslopeup + parameters[0].tinrush1) / sampleTime);
 				double[] segment = new double[(int)((parameters[0].tslopeup + parameters[0].tinrush1 + parameters[0].tinrush2) / sampleTime) - start];
 				for (int j = 0; j < segment.Length; j++)
@@ -626,7 +626,7 @@ internal class InrushAnalyzer
 
 			if (flag)
 			{
-				num = (int)(AppConfig.ReadDoubleSettingA() * num2);
+				num = (int)(AppConfig.ReadSampleTime() * num2);
 			}
 			if (num != 0 && num != ResourceAccessor.GetInt(170))
 			{
@@ -644,7 +644,7 @@ internal class InrushAnalyzer
 	{
 		double[] array = UtilityHelpers.LoadSignalFromFile(path, "Gain1");
 		double num = Enumerable.Max(array);
-		double num2 = (Enumerable.Max(array) - AppConfig.ReadIntSettingO()) * AppConfig.ReadDoubleSettingE() + AppConfig.ReadDoubleSettingF();
+		double num2 = (Enumerable.Max(array) - AppConfig.ReadPressureAdcZero()) * AppConfig.ReadPressureScale() + AppConfig.ReadPressureOffset();
 		double pumpDiameter = InjectorConfigLoader.GetInjector().PumpDiameter;
 		return (int)(num2 / (ResourceAccessor.GetDouble(32) * (pumpDiameter * pumpDiameter)) * ResourceAccessor.GetDouble(33));
 	}

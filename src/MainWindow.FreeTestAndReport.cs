@@ -198,7 +198,7 @@ namespace Ipc600
            Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "/dump");
 
 
-           log_complete = AppConfig.ReadBoolSettingA();
+           log_complete = AppConfig.ReadCompleteLog();
         }
 
         public static void PrintLog(String str_val)
@@ -503,7 +503,7 @@ namespace Ipc600
         }
         private void VerifyPasswordAndClose(object sender, RoutedEventArgs e)
         {
-            if (passwordBox.Password == AppConfig.ReadStringSettingD())
+            if (passwordBox.Password == AppConfig.ReadAdminPassword())
             {
                 buttonSendEncoder.IsEnabled = true;
                 textBoxEncoderVal.IsReadOnly = false;
@@ -528,7 +528,7 @@ namespace Ipc600
 
            if (str_update!= "")
            {
-                if(int.TryParse(str_update, out int int_update) && int_update>=AppConfig.ReadIntSettingG()&&  int_update<=AppConfig.ReadIntSettingF())
+                if(int.TryParse(str_update, out int int_update) && int_update>=AppConfig.ReadEncoderMin()&&  int_update<=AppConfig.ReadEncoderMax())
                 {
                     modbusClient.SendWithParameter(str_update);
                     Xceed.Wpf.Toolkit.MessageBox.Show(Inj_Ipc600.Properties.Resources.AckUpdateSuccessful, 
@@ -539,8 +539,8 @@ namespace Ipc600
                 }
                 else
                 {
-                    Xceed.Wpf.Toolkit.MessageBox.Show(Inj_Ipc600.Properties.Resources.ValueShouldLiesBetween+AppConfig.ReadIntSettingG().ToString()+
-                        Inj_Ipc600.Properties.Resources.And+AppConfig.ReadIntSettingF().ToString(), 
+                    Xceed.Wpf.Toolkit.MessageBox.Show(Inj_Ipc600.Properties.Resources.ValueShouldLiesBetween+AppConfig.ReadEncoderMin().ToString()+
+                        Inj_Ipc600.Properties.Resources.And+AppConfig.ReadEncoderMax().ToString(), 
                         Inj_Ipc600.Properties.Resources.ErrorHighLowRange, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
            }

@@ -180,7 +180,7 @@ namespace Ipc600
 					{
 						for (int j = 0; j < array.Length; j++)
 						{
-							double pressure = (array[j] - AppConfig.ReadIntSettingO()) * AppConfig.ReadDoubleSettingE() + AppConfig.ReadDoubleSettingF();
+							double pressure = (array[j] - AppConfig.ReadPressureAdcZero()) * AppConfig.ReadPressureScale() + AppConfig.ReadPressureOffset();
 							double pumpDiameter = InjectorConfigLoader.GetInjector().PumpDiameter;
 							int value = (int)(pressure / (1400.0 * (pumpDiameter * pumpDiameter)) * 0.2821);
 							array2[j] = value;

@@ -292,9 +292,9 @@ namespace Ipc600
 
         private void LoadBenchSettings()
         {
-            bench_setting.KF = AppConfig.ReadIntSettingA();
-            bench_setting.IP_Address = AppConfig.ReadStringSettingA();
-            bench_setting.PortNumber = AppConfig.ReadIntSettingB().ToString();
+            bench_setting.KF = AppConfig.ReadFlowmeterKFactor();
+            bench_setting.IP_Address = AppConfig.ReadBoardAddress();
+            bench_setting.PortNumber = AppConfig.ReadBoardPort().ToString();
 
         }
 
@@ -335,10 +335,10 @@ namespace Ipc600
        */
         private void RunTcpReceiveLoop()
         {
-            tcp_Sock = new NetworkConnection(AppConfig.ReadIntSettingC(), 1, 0, "");
+            tcp_Sock = new NetworkConnection(AppConfig.ReadAcquisitionPort(), 1, 0, "");
             if (!tcp_Sock.StartListening())
             {
-                PrintLogError("Tcp listen failed on port " + AppConfig.ReadIntSettingC().ToString());
+                PrintLogError("Tcp listen failed on port " + AppConfig.ReadAcquisitionPort().ToString());
                 return;
             }
             bool first_file = true;
@@ -638,7 +638,7 @@ namespace Ipc600
                 retval = true;
             }
 
-            if (AppConfig.ReadBoolSettingB())
+            if (AppConfig.ReadSkipResistanceCheck())
             {
                 retval = true;
             }

@@ -212,10 +212,10 @@ namespace Ipc600
             InitializeComponent();
             InitializeLogging();
 
-            logcomplete = AppConfig.ReadBoolSettingA();
-            remoteBDenabled = AppConfig.ReadBoolSettingC();
+            logcomplete = AppConfig.ReadCompleteLog();
+            remoteBDenabled = AppConfig.ReadMotorDriveEnabled();
 
-            if (AppConfig.ReadFlagSetting())
+            if (AppConfig.ReadEncoderPresent())
             {
                 groupBoxEncoder.Visibility = Visibility.Visible;
                 encoder_present = true;
@@ -305,8 +305,8 @@ namespace Ipc600
                 dispatcherTimer.Interval = new TimeSpan(0, 0, 1);
                 dispatcherTimer.Start();
 
-                min_preload_val = AppConfig.ReadIntSettingH();
-                max_preload_val = AppConfig.ReadIntSettingI();
+                min_preload_val = AppConfig.ReadPreloadMin();
+                max_preload_val = AppConfig.ReadPreloadMax();
 
                 curr_device_info = new general_INFO();
                 bench_setting = new bench_data();

@@ -105,7 +105,7 @@ internal class MotorController
         bool result = true;
         try
         {
-            mySocket = new NetworkConnection(AppConfig.ReadIntSettingP(), ResourceAccessor.GetInt(1), AppConfig.ReadIntSettingP(), AppConfig.ReadStringSettingC());
+            mySocket = new NetworkConnection(AppConfig.ReadMotorDrivePort(), ResourceAccessor.GetInt(1), AppConfig.ReadMotorDrivePort(), AppConfig.ReadMotorDriveAddress());
             mySocket.ConnectUdpClient();
             if (mySocket.TryBindListener())
             {

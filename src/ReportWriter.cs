@@ -14,7 +14,7 @@ internal class ReportWriter
             HeaderReport headerReport = new HeaderReport();
             headerReport.curr_data = DateTime.Now;
             headerReport.id = UtilityHelpers.GetWmiPropertyValue();
-            headerReport.serial = AppConfig.ReadStringSettingB();
+            headerReport.serial = AppConfig.ReadBenchSerial();
             HeaderReport headerReport2 = headerReport;
             IObjectContainer objectContainer = Db4oFactory.OpenFile(text);
             try
