@@ -112,7 +112,7 @@ namespace Ipc600
             if (autotest_running && !listViewAuto.IsHitTestVisible)
             {
                 autotest_running = false;
-                SetCurrentTest(TestState.att_testcompleted);
+                SetCurrentTest(TestState.FINISHED_AUTO);
                 ThMessage tm = new ThMessage { id_message = ResourceAccessor.GetInt(266) };
                 new MessageQueues().EnqueueMessage(tm, ResourceAccessor.GetInt(4));
 
@@ -144,7 +144,7 @@ namespace Ipc600
             checkBoxNewInj.IsEnabled = false;
             TabFreeTest.IsEnabled = false;
 
-            SetCurrentTest(TestState.att_autotest);
+            SetCurrentTest(TestState.AUTO_TEST);
             ThMessage th = new ThMessage { id_message = (int)IdThMessage.RESISTANCE_MEAS };
             new MessageQueues().EnqueueMessage(th, ResourceAccessor.GetInt(4));
         }

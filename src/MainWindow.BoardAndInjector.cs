@@ -336,7 +336,7 @@ namespace Ipc600
 
                     PrintLogError(StringResources.GetString(6972));
 
-                    if (curr_test == TestState.AutoTest && req_store_zeroc)
+                    if (curr_test == TestState.NONE && req_store_zeroc)
                     {
                         InjectorConfigLoader.InjectorDescription curr = InjectorConfigLoader.GetInjector();
 

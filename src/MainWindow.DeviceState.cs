@@ -99,13 +99,7 @@ namespace Ipc600
             FREE_TEST,
             AUTO_TEST,
             FINISHED_FREE,
-            FINISHED_AUTO,
-            // altri nomi degli stessi stati usati dal codice
-            ok = NONE, no_test = NONE, att_none = NONE, AutoTest = NONE,
-            pause = FREE_TEST, att_timecut = FREE_TEST,
-            att_autotest = AUTO_TEST,
-            stopping = FINISHED_FREE, att_final = FINISHED_FREE,
-            att_testcompleted = FINISHED_AUTO
+            FINISHED_AUTO
         }
 
         private bool IsInjectorDoorReady()

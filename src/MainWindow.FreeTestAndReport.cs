@@ -69,9 +69,9 @@ namespace Ipc600
             {
                 switch (curr_test)
                 {
-                    case TestState.no_test:
+                    case TestState.NONE:
                         ButtonStartFree.Content = Inj_Ipc600.Properties.Resources.ButtonStartFree ;
-                        SetCurrentTest(TestState.pause);
+                        SetCurrentTest(TestState.FREE_TEST);
                         ButtonUpdateFree.IsEnabled = true;
 
                         TabAutoTest.IsEnabled = false;
@@ -85,8 +85,8 @@ namespace Ipc600
                         checkBoxLoadCell.IsEnabled = true;
 
                         break;
-                    case TestState.pause:
-                        SetCurrentTest(TestState.stopping);
+                    case TestState.FREE_TEST:
+                        SetCurrentTest(TestState.FINISHED_FREE);
 
                         tm = new ThMessage();
                         tm.id_message = (int)IdThMessage.STOP_CURRENT_TEST;
@@ -667,7 +667,7 @@ namespace Ipc600
         {
             switch (curr_test)
             {
-                case TestState.no_test:
+                case TestState.NONE:
                     buttonZero.IsEnabled = false;
                     ThMessage tm = new ThMessage();
                     tm.id_message = (int)IdThMessage.RESISTANCE_MEAS;

@@ -119,7 +119,7 @@ namespace Ipc600
 		private void OnTestToggled(object sender, RoutedEventArgs e)
 		{
 			MainWindow.TestState state = this.curr_test;
-			if (state == MainWindow.TestState.ok)
+			if (state == MainWindow.TestState.NONE)
 			{
 				this.ButtonSelect.IsEnabled = true;
 				this.labelInj.Content = "";
@@ -136,7 +136,7 @@ namespace Ipc600
 
 		private void OnBrowseClick(object sender, RoutedEventArgs e)
 		{
-			if (this.curr_test == MainWindow.TestState.ok)
+			if (this.curr_test == MainWindow.TestState.NONE)
 			{
 				OpenFileDialog openFileDialog = new OpenFileDialog();
 				bool? flag = openFileDialog.ShowDialog();

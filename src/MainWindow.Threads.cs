@@ -132,7 +132,7 @@ namespace Ipc600
             }
 
 
-            if (curr_test == TestState.att_timecut)
+            if (curr_test == TestState.FREE_TEST)
             {
                 if ((count_tick % 2) == 0)
                 {
@@ -143,7 +143,7 @@ namespace Ipc600
                     labelTestProgress.Visibility = Visibility.Hidden;
                 }
             }
-            else if (curr_test == TestState.att_autotest || curr_test == TestState.att_testcompleted)
+            else if (curr_test == TestState.AUTO_TEST || curr_test == TestState.FINISHED_AUTO)
             {
 
                 if (update_AUTO)
@@ -189,15 +189,15 @@ namespace Ipc600
                     }
                     catch (Exception) { }
                 }
-                if (curr_test == TestState.att_testcompleted)
+                if (curr_test == TestState.FINISHED_AUTO)
                 {
-                    SetCurrentTest(TestState.att_none);
+                    SetCurrentTest(TestState.NONE);
                 }
             }
-            else if (curr_test == TestState.att_final)
+            else if (curr_test == TestState.FINISHED_FREE)
             {
                 UpdateFreeTabState();
-                SetCurrentTest(TestState.att_none);
+                SetCurrentTest(TestState.NONE);
             }
             if (update_POPUP)
             {
@@ -713,11 +713,11 @@ namespace Ipc600
                         }
                     }
                     SetUpdateAuto(true);
-                    SetCurrentTest(autotest_running ? TestState.att_autotest : TestState.att_testcompleted);
+                    SetCurrentTest(autotest_running ? TestState.AUTO_TEST : TestState.FINISHED_AUTO);
                 }
                 else if (id_message == ResourceAccessor.GetInt(270) + 2)
                 {
-                    if (curr_test == TestState.att_autotest)
+                    if (curr_test == TestState.AUTO_TEST)
                     {
                         if (IsCoilResistanceValid())
                         {
@@ -749,7 +749,7 @@ namespace Ipc600
                             SetUpdatePopup(true);
                         }
                     }
-                    else if (curr_test == TestState.att_timecut)
+                    else if (curr_test == TestState.FREE_TEST)
                     {
                         if (IsCoilResistanceValid())
                         {
@@ -765,7 +765,7 @@ namespace Ipc600
                             SetUpdatePopup(true);
                         }
                     }
-                    else if (curr_test == TestState.att_none && req_store_zeroc && zero_cable_exec)
+                    else if (curr_test == TestState.NONE && req_store_zeroc && zero_cable_exec)
                     {
                         req_store_zeroc = false;
                         zero_cable_exec = false;
@@ -781,7 +781,7 @@ namespace Ipc600
                 }
                 else if (id_message == ResourceAccessor.GetInt(269))
                 {
-                    SetCurrentTest(TestState.att_final);
+                    SetCurrentTest(TestState.FINISHED_FREE);
                 }
                 else if (id_message == ResourceAccessor.GetInt(267))
                 {
