@@ -25,7 +25,7 @@ namespace Connections
         {
             string stringMessage = null;
             byte RequestOut = 0;
-            if (status == ConnectionStatus.Success)
+            if (status == ConnectionStatus.CONNECTION_OK)
             {
                 stringMessage = Encoding.ASCII.GetString(message, 10, message.Length - 10);
                 RequestOut = message[3];

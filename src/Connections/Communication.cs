@@ -56,7 +56,7 @@ namespace Connections
         {
             OnRequestBuffer = new Queue<TxElement>();
             CyclicalBuffer = new List<TxElement>();
-            LastStatus = ConnectionStatus.NA;
+            LastStatus = ConnectionStatus.IDLE;
             CyclicalIndex = 0;
             CyclicalRequestNumber = 0;
             OneShotRequestNumber = 0;

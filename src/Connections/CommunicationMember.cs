@@ -1,18 +1,13 @@
 namespace Connections
 {
-    // Stato della comunicazione con la scheda: i due vocabolari (Ethernet_Communication e MbbCommandClient) sono lo stesso valore
+    // Stato della comunicazione con la scheda
     public enum ConnectionStatus
     {
-        NA,
-        Success,
-        PortError,
-        RicezioneTimeOut,
-        ChecksumError,
-        IDLE = NA,
-        CONNECTION_OK = Success,
-        TRANSMISSION_ERROR = PortError,
-        RECEIVE_ERROR = RicezioneTimeOut,
-        CHECKSUM_ERROR = ChecksumError
+        IDLE,
+        CONNECTION_OK,
+        TRANSMISSION_ERROR,
+        RECEIVE_ERROR,
+        CHECKSUM_ERROR
     }
 
     // Chi invia un comando e riceve la risposta (AnswerNotify)

@@ -39,7 +39,7 @@ namespace Connections
             {
                 int t_out = 0;
                 int CheckSum = 0;
-                ConnectionStatus status = ConnectionStatus.NA;
+                ConnectionStatus status = ConnectionStatus.IDLE;
                 lock (ReceivedBytes)
                 {
                     RX_ready = false;
@@ -61,9 +61,9 @@ namespace Connections
                     }
                     catch
                     {
-                        status = ConnectionStatus.PortError;
+                        status = ConnectionStatus.TRANSMISSION_ERROR;
                     }
-                    if (status != ConnectionStatus.PortError)
+                    if (status != ConnectionStatus.TRANSMISSION_ERROR)
                     {
                         while (!RX_ready && t_out < TIMEOUT)
                         {
@@ -72,7 +72,7 @@ namespace Connections
                         }
                         if (!RX_ready)
                         {
-                            status = ConnectionStatus.RicezioneTimeOut;
+                            status = ConnectionStatus.RECEIVE_ERROR;
                             RetryPending = !RetryPending;
                         }
                         else
@@ -84,11 +84,11 @@ namespace Connections
                             }
                             if (CheckSum == 0 && RxMessageLength >= 10)
                             {
-                                status = ConnectionStatus.Success;
+                                status = ConnectionStatus.CONNECTION_OK;
                             }
                             else
                             {
-                                status = ConnectionStatus.ChecksumError;
+                                status = ConnectionStatus.CHECKSUM_ERROR;
                             }
                         }
                     }
