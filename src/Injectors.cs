@@ -238,14 +238,14 @@ namespace Ipc600
                             break;
                         case 6:
                             current_coil = (byte)ResourceAccessor.GetInt(1);
-                            fsm_mbb.SendCodeCommand((byte)ResourceAccessor.GetInt(0));
+                            fsm_mbb.RequestResistanceMeasure((byte)ResourceAccessor.GetInt(0));
                             fsm_mbb.SendSequence();
                             break;
                         case 7:
                             if (InjectorConfigLoader.GetInjector().Category == StringResources.GetString(9163) && current_coil == ResourceAccessor.GetInt(1))
                             {
                                 current_coil = (byte)ResourceAccessor.GetInt(4);
-                                fsm_mbb.SendCodeCommand((byte)ResourceAccessor.GetInt(1));
+                                fsm_mbb.RequestResistanceMeasure((byte)ResourceAccessor.GetInt(1));
                                 fsm_mbb.SendSequence();
                             }
                             else
@@ -391,13 +391,13 @@ namespace Ipc600
                 {
                     string ss = System.Environment.CurrentDirectory + StringResources.GetString(8963) + inj_pil_data.Bip_PulseFileName;
                     InjectorConfigLoader.ParseInjectionParams(ResourceAccessor.GetInt(4), ss);
-                    mr.SendSwitchCommand(InjectorConfigLoader.GetTertiaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, ResourceAccessor.GetInt(1) != 0);
+                    mr.SendBipParams(InjectorConfigLoader.GetTertiaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, ResourceAccessor.GetInt(1) != 0);
                 }
                 else if (direct)
                     mr.SendInjectionParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetPrimaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold, enable);
                 else
                 {
-                    mr.SendPowerSettings((ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold);
+                    mr.UpdateInjectionParams((ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold);
                 }
                 UpdateInjectionAngle(inj_pil_data.open_time_coil1, inj_pil_data.motor_speed);
                 return ret;
@@ -410,19 +410,19 @@ namespace Ipc600
                     if (direct)
                         mr.SendPiezoParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, fsm[ResourceAccessor.GetInt(1)].thold, enable);
                     else
-                        mr.SendThresholdParams(InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, fsm[ResourceAccessor.GetInt(1)].thold);
+                        mr.UpdatePiezoParams(InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, fsm[ResourceAccessor.GetInt(1)].thold);
                 }
                 else if (biptest)
                 {
                     string s = System.Environment.CurrentDirectory + StringResources.GetString(8963) + inj_pil_data.Bip_PulseFileName;
 
                     InjectorConfigLoader.ParseInjectionParams(ResourceAccessor.GetInt(4), s);
-                    mr.SendSwitchCommand(InjectorConfigLoader.GetTertiaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, ResourceAccessor.GetInt(1) != 0);
+                    mr.SendBipParams(InjectorConfigLoader.GetTertiaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, ResourceAccessor.GetInt(1) != 0);
                 }
                 else if (direct)
                     mr.SendInjectionParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetPrimaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold, enable);
                 else
-                    mr.SendPowerSettings((ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold);
+                    mr.UpdateInjectionParams((ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold);
                 UpdateInjectionAngle(inj_pil_data.open_time_coil1, inj_pil_data.motor_speed);
                 return ret;
             }
@@ -439,7 +439,7 @@ namespace Ipc600
                 if (direct)
                     mr.SendFullInjectionParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetPrimaryBridgeParam(), InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, (float)inj_pil_data.angle2, c_con_max1.t_inrush2, c_con_max1.t_hold, c_con_max2.t_inrush2, c_con_max2.t_hold, enable);
                 else
-                    mr.SendTimingParams(InjectorConfigLoader.GetPrimaryBridgeParam(), InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, (float)inj_pil_data.angle2, c_con_max1.t_inrush2, c_con_max1.t_hold, c_con_max2.t_inrush2, c_con_max2.t_hold);
+                    mr.UpdateFullInjectionParams(InjectorConfigLoader.GetPrimaryBridgeParam(), InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, (float)inj_pil_data.angle2, c_con_max1.t_inrush2, c_con_max1.t_hold, c_con_max2.t_inrush2, c_con_max2.t_hold);
                 UpdateInjectionAngle(inj_pil_data.open_time_coil2, inj_pil_data.motor_speed);
             }
 

@@ -187,7 +187,7 @@ namespace Ipc600
             {
                 store_data_request = true;
                 // misure del ciclo alla scheda, che risponde con il nuovo codice E3 (E3C -> result_code)
-                modbusClient.SendMeasurement(curr_device_info.flux1, curr_device_info.flux2, curr_device_info.scvt3, curr_device_info.scvt4, curr_device_info.ncvt3, curr_device_info.ncvt4);
+                mbbClient.SendMeasurement(curr_device_info.flux1, curr_device_info.flux2, curr_device_info.scvt3, curr_device_info.scvt4, curr_device_info.ncvt3, curr_device_info.ncvt4);
             }
             // come lo Stop (STOP_CURRENT_TEST in Injectors): il motore remoto si ferma
             if (remoteBDenabled)

@@ -388,7 +388,7 @@ namespace Ipc600
                 {
                     curr_device_info.high_pression = true;
                     PrintLog(StringResources.GetString(6926));
-                    modbusClient.QueryStatus();
+                    mbbClient.ResetHighPressure();
                 }
 
                 if (System.Convert.ToChar(status_ok.Substring(ResourceAccessor.GetInt(9), 1)) == ResourceAccessor.GetInt(73))
@@ -556,12 +556,12 @@ namespace Ipc600
                             if (HasKey(curr_device_info.curr_key_insert, iID.N2))
                                 found = true;
                             else
-                                modbusClient.QueryFirmwareVersion();
+                                mbbClient.StartReadKey();
                         }
 
                         if (found)
                         {
-                            modbusClient.QueryFpgaVersion();
+                            mbbClient.StopReadKey();
 
                             InjectorConfigLoader.TestRecord[] ar = InjectorConfigLoader.GetTestRecords();
                             InjectorConfigLoader.TestRecord iLastCalibration = default(InjectorConfigLoader.TestRecord);

@@ -39,7 +39,7 @@ namespace Ipc600
 
                 tcp_Sock.CloseListener();
                 dispatcherTimer.Stop();
-                modbusClient.Disconnect();
+                mbbClient.Disconnect();
             }
             catch {
 
@@ -530,7 +530,7 @@ namespace Ipc600
            {
                 if(int.TryParse(str_update, out int int_update) && int_update>=AppConfig.ReadEncoderMin()&&  int_update<=AppConfig.ReadEncoderMax())
                 {
-                    modbusClient.SendWithParameter(str_update);
+                    mbbClient.SetEncoderValue(str_update);
                     Xceed.Wpf.Toolkit.MessageBox.Show(Inj_Ipc600.Properties.Resources.AckUpdateSuccessful, 
                     Inj_Ipc600.Properties.Resources.ConfigurationHeader, MessageBoxButton.OK, MessageBoxImage.Information);
 

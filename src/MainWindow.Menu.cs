@@ -128,7 +128,7 @@ namespace Ipc600
 				this.SetTabsEnabled(false);
 				this.ClearDescription();
 				this.ClearAutotestList();
-				this.modbusClient.QueryFirmwareVersion();
+				this.mbbClient.StartReadKey();
 				return;
 			}
 			MessageBox.Show("Проведение тестов в данный момент невозможно, так как оборудование выполняет другие тесты. " + Environment.NewLine + "Выберите другой тест", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Warning);

@@ -105,7 +105,7 @@ namespace Ipc600
         private DispatcherTimer dispatcherTimer;
 
 
-        private MbbCommandClient modbusClient;
+        private MbbCommandClient mbbClient;
 
         private object lockUIset;
         private bool update_UI;
@@ -316,16 +316,16 @@ namespace Ipc600
                 SetCurrentTest(default(TestState));
                 try
                 {
-                    modbusClient = new MbbCommandClient(bench_setting.IP_Address, bench_setting.PortNumber);
-                    modbusClient.Connect();
-                    modbusClient.StartBufferAcquisition();
+                    mbbClient = new MbbCommandClient(bench_setting.IP_Address, bench_setting.PortNumber);
+                    mbbClient.Connect();
+                    mbbClient.InitializeBoard();
                 }
                 catch (Exception ex)
                 {
                     PrintLogError("Board connection error: " + ex.Message);
                 }
                 LoadKeysFromFile();
-                modbusClient.QueryFirmwareVersion();
+                mbbClient.StartReadKey();
                 if (remoteBDenabled)
                 {
                     remoteBDmamag = new MotorController(true);

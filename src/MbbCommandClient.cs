@@ -252,13 +252,13 @@ class MbbCommandClient : CommunicationMember
         ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.REQ_E3_CODE]);
     }
 
-    public void QueryStatus() { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.RESET_HIGH_PRESS]); }
+    public void ResetHighPressure() { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.RESET_HIGH_PRESS]); }
 
-    public void QueryFirmwareVersion() { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.START_READ_KEY]); }
+    public void StartReadKey() { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.START_READ_KEY]); }
 
-    public void QueryFpgaVersion() { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.STOP_READ_KEY]); }
+    public void StopReadKey() { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.STOP_READ_KEY]); }
 
-    public void StartBufferAcquisition()
+    public void InitializeBoard()
     {
         ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.GET_FW_REV] + DUMMY_PARAM);
         ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.GET_FPGA_REV] + DUMMY_PARAM);
@@ -267,9 +267,9 @@ class MbbCommandClient : CommunicationMember
         ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.START_ANGLE] + "0;0;15;0;0");
     }
 
-    public void AcquireBip() { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.ZERO_ENCODER] + DUMMY_PARAM); }
+    public void ZeroEncoder() { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.ZERO_ENCODER] + DUMMY_PARAM); }
 
-    public void SendWithParameter(string valore) { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.SET_ENC_VALUE] + valore); ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.STORE_END_VALUE]); }
+    public void SetEncoderValue(string valore) { ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.SET_ENC_VALUE] + valore); ONE_SHOT_CMD(sintaxCmd[(int)CommandCode.STORE_END_VALUE]); }
 
     #endregion USER_COMMAND_TCP
 
@@ -291,7 +291,7 @@ class MbbCommandClient : CommunicationMember
             local_sequence.Add(sintaxCmd[(int)CommandCode.INJ_DRIVE] + ACTIVE + DUMMY_PARAM);
     }
 
-    public void SendPowerSettings(UInt16 numInj, float IpcOutputVoltage, int tInRush, int tHold)
+    public void UpdateInjectionParams(UInt16 numInj, float IpcOutputVoltage, int tInRush, int tHold)
     {
         local_sequence.Clear();
         local_sequence.Add(sintaxCmd[(int)CommandCode.WRITE_REG] + NUMSTK + numInj.ToString());
@@ -320,7 +320,7 @@ class MbbCommandClient : CommunicationMember
             local_sequence.Add(sintaxCmd[(int)CommandCode.INJ_DRIVE] + ACTIVE + DUMMY_PARAM);
     }
 
-    public void SendTimingParams(String srcMode, String secondMode, UInt16 numInj, float IpcOutputVoltage_1, float IpcOutputVoltage_2,
+    public void UpdateFullInjectionParams(String srcMode, String secondMode, UInt16 numInj, float IpcOutputVoltage_1, float IpcOutputVoltage_2,
         int tInRush_1, int tHold_1, int tInRush_2, int tHold_2)
     {
         local_sequence.Clear();
@@ -350,7 +350,7 @@ class MbbCommandClient : CommunicationMember
             local_sequence.Add(sintaxCmd[(int)CommandCode.INJ_DRIVE] + ACTIVE + DUMMY_PARAM);
     }
 
-    public void SendThresholdParams(String srcMode, UInt16 numInj, float IpcOutputVoltage, int tHold)
+    public void UpdatePiezoParams(String srcMode, UInt16 numInj, float IpcOutputVoltage, int tHold)
     {
         local_sequence.Clear();
 
@@ -359,7 +359,7 @@ class MbbCommandClient : CommunicationMember
         local_sequence.Add(sintaxCmd[(int)CommandCode.WRITE_REG] + THOLD_BR2 + tHold.ToString());
     }
 
-    public void SendSwitchCommand(string srcMode, UInt16 numInj, float bip_Vout, bool EE)
+    public void SendBipParams(string srcMode, UInt16 numInj, float bip_Vout, bool EE)
     {
         local_sequence.Clear();
 
@@ -428,7 +428,7 @@ class MbbCommandClient : CommunicationMember
         local_sequence.Add(sintaxCmd[(int)CommandCode.INJ_DRIVE] + DEACTIVE + DUMMY_PARAM);
     }
 
-    public void SendCodeCommand(byte a)
+    public void RequestResistanceMeasure(byte a)
     {
         local_sequence.Clear();
         local_sequence.Add(sintaxCmd[(int)CommandCode.REQ_MEAS_RES] + a.ToString());

@@ -21,7 +21,7 @@ public class BoardCommandSequenceTests
         Assert.Equal(new[] { "FUNCTION_MODE20", "PARAMETERS BANK 15;3;1", "ABS_MOVE144", "ABS_MOVE172",
             "START_ANGLE48;0;15;0;0;", "ABS_MOVE18350", "ABS_MOVE1900", "INJ_DRIVE20" }, Seq());
 
-        mbb.SendPowerSettings(4, 48f, 350, 900);
+        mbb.UpdateInjectionParams(4, 48f, 350, 900);
         Assert.Equal(new[] { "ABS_MOVE144", "START_ANGLE48;1;15;0;0;", "ABS_MOVE18350", "ABS_MOVE1900" }, Seq());
 
         // two coils
@@ -29,7 +29,7 @@ public class BoardCommandSequenceTests
         Assert.Equal(new[] { "FUNCTION_MODE20", "PARAMETERS BANK 15;3;1", "PARAMETERS BANK 26;2;0", "ABS_MOVE144",
             "ABS_MOVE1726", "START_ANGLE48;1;15;52", "ABS_MOVE18350", "ABS_MOVE1900", "ABS_MOVE0300", "ABS_MOVE29800",
             "INJ_DRIVE20" }, Seq());
-        mbb.SendTimingParams("5;3;1", "6;2;0", 4, 48f, 52f, 350, 900, 300, 800);
+        mbb.UpdateFullInjectionParams("5;3;1", "6;2;0", 4, 48f, 52f, 350, 900, 300, 800);
         Assert.Equal(new[] { "ABS_MOVE144", "START_ANGLE48;1;15;52", "ABS_MOVE18350", "ABS_MOVE1900", "ABS_MOVE0300",
             "ABS_MOVE29800" }, Seq());
 
@@ -37,11 +37,11 @@ public class BoardCommandSequenceTests
         mbb.SendPiezoParams(true, false, "7;1", 6, 120f, 400, false);
         Assert.Equal(new[] { "FUNCTION_MODE20", "RL_STATUS1", "PARAMETERS BANK 27;1", "ABS_MOVE146", "ABS_MOVE179",
             "START_ANGLE1;120", "ABS_MOVE29400" }, Seq());
-        mbb.SendThresholdParams("7;1", 6, 120f, 400);
+        mbb.UpdatePiezoParams("7;1", 6, 120f, 400);
         Assert.Equal(new[] { "ABS_MOVE146", "START_ANGLE0;;;0;1;15;120", "ABS_MOVE29400" }, Seq());
 
         // BIP test: waits for the board's answer until the relays are set again
-        mbb.SendSwitchCommand("8;4", 4, 30f, true);
+        mbb.SendBipParams("8;4", 4, 30f, true);
         Assert.Equal(new[] { "FUNCTION_MODE30", "ACQ_BIP ", "START_BUF_ACQ", "PARAMETERS BANK 18;4", "ABS_MOVE144",
             "ABS_MOVE160", "ABS_MOVE172", "INJ_DRIVE20" }, Seq());
         Assert.True(MbbCommandClient.AwaitingReply);
@@ -54,7 +54,7 @@ public class BoardCommandSequenceTests
 
         mbb.ResetSequence();
         Assert.Equal(new[] { "INJ_DRIVE10" }, Seq());
-        mbb.SendCodeCommand(7);
+        mbb.RequestResistanceMeasure(7);
         Assert.Equal(new[] { "REQ_MEAS_RES7" }, Seq());
     }
 
@@ -64,7 +64,7 @@ public class BoardCommandSequenceTests
         // as at the program's start, before any other client: no sequence list yet
         typeof(MbbCommandClient).GetField("local_sequence", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         MbbCommandClient mbb = new MbbCommandClient("127.0.0.1", "1");
-        mbb.SendCodeCommand(7);
+        mbb.RequestResistanceMeasure(7);
         Assert.Equal(new[] { "REQ_MEAS_RES7" }, mbb.GetSequence());
     }
 }
@@ -141,7 +141,7 @@ public class BoardLinkTests : IClassFixture<BoardLink>
     {
         int from = link.Ui.Count;
         MbbCommandClient mbb = new MbbCommandClient();
-        mbb.SendCodeCommand(7);
+        mbb.RequestResistanceMeasure(7);
         mbb.SendSequence();
 
         byte[] f = link.Board.NextFrame("REQ_MEAS_RES7");
