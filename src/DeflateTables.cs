@@ -5,7 +5,7 @@ using System.IO;
 /// </summary>
 internal struct CodeEntry
 {
-    internal int zz;
+    internal int Length;
 }
 
 /// <summary>
@@ -18,14 +18,14 @@ internal static class DeflateTables
     private static readonly int[] lengthExtra = { 0, 0, 0, 0, 0, 0, 0, 0, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 0 };
 
     // Distance codes 0..29: base distances and extra bits
-    internal static readonly int[] zh = { 1, 2, 3, 4, 5, 7, 9, 13, 17, 25, 33, 49, 65, 97, 129, 193, 257, 385, 513, 769, 1025, 1537, 2049, 3073, 4097, 6145, 8193, 12289, 16385, 24577 };
-    internal static readonly int[] zi = { 0, 0, 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8, 9, 9, 10, 10, 11, 11, 12, 12, 13, 13 };
+    internal static readonly int[] DistanceBase = { 1, 2, 3, 4, 5, 7, 9, 13, 17, 25, 33, 49, 65, 97, 129, 193, 257, 385, 513, 769, 1025, 1537, 2049, 3073, 4097, 6145, 8193, 12289, 16385, 24577 };
+    internal static readonly int[] DistanceExtra = { 0, 0, 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8, 9, 9, 10, 10, 11, 11, 12, 12, 13, 13 };
 
     // Order in which the code length code lengths are stored
-    internal static readonly int[] ze = { 16, 17, 18, 0, 8, 7, 9, 6, 10, 5, 11, 4, 12, 3, 13, 2, 14, 1, 15 };
+    internal static readonly int[] CodeLengthOrder = { 16, 17, 18, 0, 8, 7, 9, 6, 10, 5, 11, 4, 12, 3, 13, 2, 14, 1, 15 };
 
     // Decoding trees of the fixed codes
-    internal static readonly HuffmanCodes zd;
+    internal static readonly HuffmanCodes FixedCodes;
 
     static DeflateTables()
     {
@@ -40,13 +40,13 @@ internal static class DeflateTables
         {
             distances[i] = 5;
         }
-        zd = zj(zj(lengths), zj(distances));
+        FixedCodes = BuildCodes(ToEntries(lengths), ToEntries(distances));
     }
 
     /// <summary>
     /// Base length and extra bits of a length symbol (257..285)
     /// </summary>
-    internal static void zj(int symbol, out int baseLength, out int extraBits)
+    internal static void GetLengthBase(int symbol, out int baseLength, out int extraBits)
     {
         baseLength = lengthBase[symbol - 257];
         extraBits = lengthExtra[symbol - 257];
@@ -55,31 +55,31 @@ internal static class DeflateTables
     /// <summary>
     /// Code lengths as entries, checked
     /// </summary>
-    internal static CodeEntry[] zj(int[] codeLengths)
+    internal static CodeEntry[] ToEntries(int[] codeLengths)
     {
         CodeEntry[] codes = new CodeEntry[codeLengths.Length];
         for (int i = 0; i < codeLengths.Length; i++)
         {
-            codes[i].zz = codeLengths[i];
+            codes[i].Length = codeLengths[i];
         }
-        return zj(codes);
+        return CheckLengths(codes);
     }
 
     /// <summary>
     /// Checks that the code lengths are 0..15 and do not over-subscribe the code
     /// </summary>
-    internal static CodeEntry[] zj(CodeEntry[] codes)
+    internal static CodeEntry[] CheckLengths(CodeEntry[] codes)
     {
         int left = 1 << 15;
         foreach (CodeEntry code in codes)
         {
-            if (code.zz < 0 || code.zz > 15)
+            if (code.Length < 0 || code.Length > 15)
             {
                 throw new InvalidDataException("Invalid code length");
             }
-            if (code.zz > 0)
+            if (code.Length > 0)
             {
-                left -= 1 << (15 - code.zz);
+                left -= 1 << (15 - code.Length);
             }
         }
         if (left < 0)
@@ -92,20 +92,20 @@ internal static class DeflateTables
     /// <summary>
     /// The decoding trees of a dynamic block
     /// </summary>
-    internal static HuffmanCodes zj(CodeEntry[] lengthCodes, CodeEntry[] distanceCodes)
+    internal static HuffmanCodes BuildCodes(CodeEntry[] lengthCodes, CodeEntry[] distanceCodes)
     {
-        return new HuffmanCodes { LengthRoot = alr(lengthCodes), DistanceRoot = alr(distanceCodes) };
+        return new HuffmanCodes { LengthRoot = BuildTree(lengthCodes), DistanceRoot = BuildTree(distanceCodes) };
     }
 
     /// <summary>
     /// Builds the decoding tree of a canonical Huffman code (first code bit at the root, 0 = Left, 1 = Right)
     /// </summary>
-    internal static HuffmanNode alr(CodeEntry[] codes)
+    internal static HuffmanNode BuildTree(CodeEntry[] codes)
     {
         int[] count = new int[16];
         foreach (CodeEntry code in codes)
         {
-            count[code.zz]++;
+            count[code.Length]++;
         }
         count[0] = 0;
 
@@ -119,7 +119,7 @@ internal static class DeflateTables
         HuffmanNode root = new HuffmanNode();
         for (int symbol = 0; symbol < codes.Length; symbol++)
         {
-            int length = codes[symbol].zz;
+            int length = codes[symbol].Length;
             if (length == 0)
             {
                 continue;
