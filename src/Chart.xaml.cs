@@ -93,7 +93,7 @@ namespace Ipc600
             if (MainWindow.ShowChart() || MainWindow.AutoTestInProgress())
             {
                 if (counter_tick % 4 == 0)
-                    fun_zwsFiltCharts();
+                    RefreshCharts();
             }
         }
         private List<Double> GetRealNumbers(string input, char split)
@@ -106,7 +106,7 @@ namespace Ipc600
                         .Select(item => item.Result)
                         .ToList();
         }
-        private void fun_zwsFiltCharts()
+        private void RefreshCharts()
         {
             try
             {

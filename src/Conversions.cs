@@ -1,5 +1,5 @@
 /// <summary>
-/// Report words of the coded values in the injector and pump reports (ReportWriter2)
+/// Report words of the coded values in the injector and pump reports (TestReportWriter)
 /// </summary>
 internal static class Conversions
 {

@@ -106,7 +106,7 @@ namespace Ipc600
         /// <summary>
         /// buttonStartAuto: avvia il ciclo (misura resistenza bobina) o lo ferma
         /// </summary>
-        private void OnResetClick(object sender, RoutedEventArgs e)
+        private void OnStartAutoClick(object sender, RoutedEventArgs e)
         {
             // AbortAutoTest / ShowAutoTestError ripristinano la lista senza conoscere il flag
             if (autotest_running && !listViewAuto.IsHitTestVisible)

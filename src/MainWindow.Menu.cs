@@ -116,7 +116,7 @@ namespace Ipc600
 			}
 		}
 
-		private void OnTestToggled(object sender, RoutedEventArgs e)
+		private void OnChangeInjectorClick(object sender, RoutedEventArgs e)
 		{
 			MainWindow.TestState state = this.curr_test;
 			if (state == MainWindow.TestState.NONE)

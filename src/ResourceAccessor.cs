@@ -139,7 +139,7 @@ internal static class ResourceAccessor
         { 133, 126 },
         { 134, 127 },
         { 136, 4096 }, // decrypt buffer size
-        // 137-168: ReportWriter2 field positions, 4 characters apart
+        // 137-168: TestReportWriter field positions, 4 characters apart
         { 137, 128 },
         { 138, 132 },
         { 139, 136 },

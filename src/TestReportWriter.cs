@@ -1,6 +1,6 @@
 using System.IO;
 
-internal static class ReportWriter2
+internal static class TestReportWriter
 {
     public static void WriteInjectorReport(string workOrder, string batch, Stream input, Stream output)
     {
