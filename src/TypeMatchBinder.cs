@@ -109,7 +109,7 @@ internal sealed class TypeMatchBinder : Binder {
         return true;
     }
 }
-internal sealed class RepeatedSegment : ChainedNode {
+internal sealed class ArrayNode : ChainedNode {
     private int width;
     private string suffix;
     public int Width {
@@ -130,7 +130,7 @@ internal sealed class RepeatedSegment : ChainedNode {
             return e;
         }
     }
-    public RepeatedSegment(TypeSignature e, int s) : base(e) {
+    public ArrayNode(TypeSignature e, int s) : base(e) {
         width = s;
     }
     public override string Name {
@@ -154,7 +154,7 @@ internal sealed class RepeatedSegment : ChainedNode {
         return suffix;
     }
 }
-internal class NamedNode : TypeSignature {
+internal class GenericParameterNode : TypeSignature {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private object payload;
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -187,12 +187,12 @@ internal class NamedNode : TypeSignature {
             return e;
         }
     }
-    public NamedNode(string e) : base(e) {
+    public GenericParameterNode(string e) : base(e) {
     }
 }
-internal sealed class ChildrenNode : ChainedNode {
+internal sealed class GenericInstanceNode : ChainedNode {
     private string argumentText;
-    public TypeSignature[] Children2;
+    public TypeSignature[] Arguments;
     public override NodeKind Kind {
         get {
             NodeKind e = NodeKind.GenericInstance;
@@ -205,13 +205,13 @@ internal sealed class ChildrenNode : ChainedNode {
             return e;
         }
     }
-    public bool HasChildren2 {
+    public bool HasArguments {
         get {
-            bool e = Children2 != null && Children2.Length != 0;
+            bool e = Arguments != null && Arguments.Length != 0;
             return e;
         }
     }
-    public ChildrenNode(TypeSignature e) : base(e) {
+    public GenericInstanceNode(TypeSignature e) : base(e) {
     }
     public override string Name {
         get {
@@ -221,13 +221,13 @@ internal sealed class ChildrenNode : ChainedNode {
     }
     private string BuildArguments() {
         if (argumentText == null) {
-            argumentText = HasChildren2 ? this.FormatArguments(Children2) : "";
+            argumentText = HasArguments ? this.FormatArguments(Arguments) : "";
         }
         string s = argumentText;
         return s;
     }
 }
-internal sealed class SuffixNode : ChainedNode {
+internal sealed class ByRefNode : ChainedNode {
     public override NodeKind Kind {
         get {
             NodeKind e = NodeKind.ByRef;
@@ -240,7 +240,7 @@ internal sealed class SuffixNode : ChainedNode {
             return e;
         }
     }
-    public SuffixNode(TypeSignature e) : base(e) {
+    public ByRefNode(TypeSignature e) : base(e) {
     }
     public override string Name {
         get {
@@ -249,8 +249,8 @@ internal sealed class SuffixNode : ChainedNode {
         }
     }
 }
-internal sealed class MarkerNode : ChainedNode {
-    public MarkerNode(TypeSignature e) : base(e) {
+internal sealed class PointerNode : ChainedNode {
+    public PointerNode(TypeSignature e) : base(e) {
     }
     public override NodeKind Kind {
         get {
@@ -274,7 +274,7 @@ internal sealed class MarkerNode : ChainedNode {
 internal abstract class ChainedNode : TypeSignature {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private TypeSignature parent;
-    public TypeSignature Parent2 {
+    public TypeSignature Element {
         get {
             return parent;
         }
@@ -284,7 +284,7 @@ internal abstract class ChainedNode : TypeSignature {
     }
     public override string Name {
         get {
-            string e = Parent2?.Name;
+            string e = Element?.Name;
             return e;
         }
     }
@@ -307,15 +307,15 @@ internal abstract class ChainedNode : TypeSignature {
     }
     public override TypeName Label {
         get {
-            TypeName e = Parent2?.Label;
+            TypeName e = Element?.Label;
             return e;
         }
         set {
-            Parent2.Label = value;
+            Element.Label = value;
         }
     }
     internal ChainedNode(TypeSignature e) {
-        Parent2 = e;
+        Element = e;
     }
 }
 internal class ValueNode : TypeSignature {
