@@ -15,7 +15,7 @@ class CipherService
     public void EncryptPrimary(Stream e, Stream s)
     {
         Byte[] numArray1 = new Byte[e.Length];
-        e.Position = (long) ResourceAccessor.GetInt(0);
+        e.Position = ResourceAccessor.GetInt(0);
         e.Read(numArray1, ResourceAccessor.GetInt(0), numArray1.Length);
         CryptoStream cryptoStream = new CryptoStream(s, Rijndael.Create().CreateEncryptor(this.SecretKey, this.InitVector), CryptoStreamMode.Write);
         cryptoStream.Write(numArray1, ResourceAccessor.GetInt(0), numArray1.Length);
@@ -25,7 +25,7 @@ class CipherService
     public void EncryptSecondary(Stream e, Stream s)
     {
         Byte[] numArray1 = new Byte[e.Length];
-        e.Position = (long) ResourceAccessor.GetInt(0);
+        e.Position = ResourceAccessor.GetInt(0);
         e.Read(numArray1, ResourceAccessor.GetInt(0), numArray1.Length);
         CryptoStream cryptoStream = new CryptoStream(s, Rijndael.Create().CreateEncryptor(this.SecretKey2, this.InitVector), CryptoStreamMode.Write);
         cryptoStream.Write(numArray1, ResourceAccessor.GetInt(0), numArray1.Length);
@@ -35,7 +35,7 @@ class CipherService
     public void EncryptTertiary(Stream e, Stream s)
     {
         Byte[] numArray1 = new Byte[e.Length];
-        e.Position = (long) ResourceAccessor.GetInt(0);
+        e.Position = ResourceAccessor.GetInt(0);
         e.Read(numArray1, ResourceAccessor.GetInt(0), numArray1.Length);
         CryptoStream cryptoStream = new CryptoStream(s, Rijndael.Create().CreateEncryptor(this.SecretKey3, this.InitVector), CryptoStreamMode.Write);
         cryptoStream.Write(numArray1, ResourceAccessor.GetInt(0), numArray1.Length);
@@ -45,7 +45,7 @@ class CipherService
     public void EncryptCurrent(Stream e, Stream s)
     {
         Byte[] numArray1 = new Byte[e.Length];
-        e.Position = (long) ResourceAccessor.GetInt(0);
+        e.Position = ResourceAccessor.GetInt(0);
         e.Read(numArray1, ResourceAccessor.GetInt(0), numArray1.Length);
         CryptoStream cryptoStream = new CryptoStream(s, Rijndael.Create().CreateEncryptor(this.SecretKey_new, this.InitVector_new), CryptoStreamMode.Write);
         cryptoStream.Write(numArray1, ResourceAccessor.GetInt(0), numArray1.Length);
@@ -61,7 +61,7 @@ class CipherService
         {
             s.Write(Rgb, ResourceAccessor.GetInt(0), num);
         }
-        s.Position = (long) ResourceAccessor.GetInt(0);
+        s.Position = ResourceAccessor.GetInt(0);
         cryptoStream.Close();
     }
 
@@ -74,7 +74,7 @@ class CipherService
         {
             s.Write(Rgb, ResourceAccessor.GetInt(0), num);
         }
-        s.Position = (long) ResourceAccessor.GetInt(0);
+        s.Position = ResourceAccessor.GetInt(0);
         cryptoStream.Close();
     }
 
@@ -87,7 +87,7 @@ class CipherService
         {
             s.Write(Rgb, ResourceAccessor.GetInt(0), num);
         }
-        s.Position = (long) ResourceAccessor.GetInt(0);
+        s.Position = ResourceAccessor.GetInt(0);
         cryptoStream.Close();
     }
 
@@ -100,7 +100,7 @@ class CipherService
         {
             s.Write(Rgb, ResourceAccessor.GetInt(0), num);
         }
-        s.Position = (long) ResourceAccessor.GetInt(0);
+        s.Position = ResourceAccessor.GetInt(0);
         cryptoStream.Close();
     }
 
@@ -113,7 +113,7 @@ class CipherService
         {
             s.Write(Rgb, ResourceAccessor.GetInt(0), num);
         }
-        s.Position = (long) ResourceAccessor.GetInt(0);
+        s.Position = ResourceAccessor.GetInt(0);
         cryptoStream.Close();
     }
 }

@@ -124,7 +124,7 @@ namespace Ipc600
             th = new ThMessage();
             th.id_message = ResourceAccessor.GetInt(263);
             MessageQueues send_op = new MessageQueues();
-            send_op.EnqueueMessage((Object)th, ResourceAccessor.GetInt(1));
+            send_op.EnqueueMessage(th, ResourceAccessor.GetInt(1));
             manage_data_fromMBB = ResourceAccessor.GetInt(0) != 0;
         }
 
@@ -253,7 +253,7 @@ namespace Ipc600
                                 ThMessage th_coil = new ThMessage();
                                 th_coil.id_message = ResourceAccessor.GetInt(268);
                                 MessageQueues snd_coil = new MessageQueues();
-                                snd_coil.EnqueueMessage((Object)th_coil, ResourceAccessor.GetInt(1));
+                                snd_coil.EnqueueMessage(th_coil, ResourceAccessor.GetInt(1));
                             }
                             break;
                         case 8:
@@ -295,7 +295,7 @@ namespace Ipc600
                             else
                                 th_mex.id_message = ResourceAccessor.GetInt(269);
                             MessageQueues snd_stop = new MessageQueues();
-                            snd_stop.EnqueueMessage((Object)th_mex, ResourceAccessor.GetInt(1));
+                            snd_stop.EnqueueMessage(th_mex, ResourceAccessor.GetInt(1));
                             manage_data_fromMBB = ResourceAccessor.GetInt(0) != 0;
                             stop_enabled = ResourceAccessor.GetInt(0) != 0;
                             break;
@@ -359,7 +359,7 @@ namespace Ipc600
             th.id_message = ResourceAccessor.GetInt(270);
             th.message = mex;
             MessageQueues snd = new MessageQueues();
-            snd.EnqueueMessage((Object)th, ResourceAccessor.GetInt(1));
+            snd.EnqueueMessage(th, ResourceAccessor.GetInt(1));
         }
         /// <summary>
         /// prepara i comandi di iniezione in base alla categoria del dispositivo

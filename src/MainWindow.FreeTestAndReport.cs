@@ -491,7 +491,7 @@ namespace Ipc600
 
         public static bool AutoTestInProgress()
         {
-            if ((int)last_status == (int)TestState.AUTO_TEST)
+            if (last_status == TestState.AUTO_TEST)
                 return true;
             return false;
         }

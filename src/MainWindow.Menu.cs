@@ -191,11 +191,11 @@ namespace Ipc600
 							int num3 = 0;
 							for (int i = 0; i < array2.Length; i += 20)
 							{
-								array3[num3] = (double)array2[i];
+								array3[num3] = array2[i];
 								num3++;
 							}
 							array3[0] = array3.Max() + array3.Max() * 0.2;
-							this.chart.Series[(int)MainWindow.cnt_chart].ItemsSource = array3;
+							this.chart.Series[MainWindow.cnt_chart].ItemsSource = array3;
 							MainWindow.cnt_chart += 1;
 						}
 					}
@@ -205,14 +205,14 @@ namespace Ipc600
 						int num4 = 0;
 						for (int k = 0; k < array.Length; k += 20)
 						{
-							array4[num4] = (double)array[k];
+							array4[num4] = array[k];
 							num4++;
 						}
 						array4[0] = array4.Max() + array4.Max() * 0.2;
-						this.chart.Series[(int)MainWindow.cnt_chart].ItemsSource = array4;
+						this.chart.Series[MainWindow.cnt_chart].ItemsSource = array4;
 						MainWindow.cnt_chart += 1;
 					}
-					if ((int)MainWindow.cnt_chart >= this.chart.Series.Count)
+					if (MainWindow.cnt_chart >= this.chart.Series.Count)
 					{
 						MainWindow.cnt_chart = 0;
 					}
@@ -243,9 +243,9 @@ namespace Ipc600
 							num8++;
 						}
 						array8[0] = array8.Max() + array8.Max() * 0.2;
-						this.chart.Series[(int)MainWindow.cnt_chart].ItemsSource = array8;
+						this.chart.Series[MainWindow.cnt_chart].ItemsSource = array8;
 						MainWindow.cnt_chart += 1;
-						if ((int)MainWindow.cnt_chart >= this.chart.Series.Count)
+						if (MainWindow.cnt_chart >= this.chart.Series.Count)
 						{
 							MainWindow.cnt_chart = 0;
 						}

@@ -465,7 +465,7 @@ namespace Ipc600
         private string BuildMeasurementLabel(string path)
         {
             string method = "";
-            TestRecord resu = InjectorConfigLoader.GetTestRecord((int)current_test);
+            TestRecord resu = InjectorConfigLoader.GetTestRecord(current_test);
             if (resu.Name.Contains("Low Flow"))
             {
                 TimingResult report = meas_time.BuildPointResult(path, resu);

@@ -185,7 +185,7 @@ class MbbCommandClient : CommunicationMember
         ThMessage tm = new ThMessage();
         tm.id_message = (int)IdThMessage.STATUS_LAN_CHANGED;
         tm.message = lan_status;
-        new MessageQueues().EnqueueMessage((object)tm, 1);
+        new MessageQueues().EnqueueMessage(tm, (int)ThName.THREAD_FORM1);
     }
 
     #region COMMUNICATION_COMMAND_TCP
@@ -212,7 +212,7 @@ class MbbCommandClient : CommunicationMember
                 ThMessage tm = new ThMessage();
                 tm.id_message = (int)IdThMessage.MSG_FROM_MBB;
                 tm.message = s;
-                new MessageQueues().EnqueueMessage((object)tm, 1);
+                new MessageQueues().EnqueueMessage(tm, (int)ThName.THREAD_FORM1);
 
                 break;
             default:
@@ -382,7 +382,7 @@ class MbbCommandClient : CommunicationMember
         local_sequence.Clear();
         local_sequence.Add(sintaxCmd[(int)CommandCode.INJ_DRIVE] + ACTIVE + DUMMY_PARAM);
 
-        InjectorConfigLoader.TestRecord seq_name = InjectorConfigLoader.GetTestRecord((int)MainWindow.current_test);
+        InjectorConfigLoader.TestRecord seq_name = InjectorConfigLoader.GetTestRecord(MainWindow.current_test);
 
         if (seq_name.Name.Contains(Logic.SCV_st.SCV_COMAND) || seq_name.Name.Contains(Logic.NCV_st.NCV_COMAND))
         {

@@ -142,9 +142,9 @@ class StreamDecoder
     {
         int count = ResourceAccessor.GetInt(0);
         long length = e.Length;
-        for (long position = (long) ResourceAccessor.GetInt(0); position < length; position += ResourceAccessor.GetInt(1))
+        for (long position = ResourceAccessor.GetInt(0); position < length; position += ResourceAccessor.GetInt(1))
         {
-            string str1 = this.DecodeTable[(object) e.ReadByte()].ToString();
+            string str1 = this.DecodeTable[e.ReadByte()].ToString();
             string str2 = str1;
             s.WriteByte(byte.Parse(str2));
             count += ResourceAccessor.GetInt(1);
@@ -164,6 +164,6 @@ class StreamDecoder
                 e.Seek(position + ResourceAccessor.GetInt(1), SeekOrigin.Begin);
             }
         }
-        s.Position = (long) ResourceAccessor.GetInt(0);
+        s.Position = ResourceAccessor.GetInt(0);
     }
 }

@@ -91,13 +91,13 @@ static partial class UtilityHelpers
             {
                 try
                 {
-                    foreach (XElement item in XDocument.Load(StringResources.GetString(7238)).Elements((XName)StringResources.GetString(7610)))
+                    foreach (XElement item in XDocument.Load(StringResources.GetString(7238)).Elements(StringResources.GetString(7610)))
                     {
-                        foreach (XElement item2 in item.Elements((XName)StringResources.GetString(7605)))
+                        foreach (XElement item2 in item.Elements(StringResources.GetString(7605)))
                         {
-                            foreach (XElement item3 in item2.Elements((XName)StringResources.GetString(7562)))
+                            foreach (XElement item3 in item2.Elements(StringResources.GetString(7562)))
                             {
-                                result = item3.Attribute((XName)StringResources.GetString(7554)).Value;
+                                result = item3.Attribute(StringResources.GetString(7554)).Value;
                             }
                         }
                     }

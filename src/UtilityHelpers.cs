@@ -43,7 +43,7 @@ static partial class UtilityHelpers
 		try
 		{
 			using WebResponse response = ((HttpWebRequest)WebRequest.Create(StringResources.GetString(878))).GetResponse();
-			networkTime = DateTime.ParseExact(response.Headers[StringResources.GetString(841)], StringResources.GetString(844), (IFormatProvider)CultureInfo.InvariantCulture.DateTimeFormat, (DateTimeStyles)ResourceAccessor.GetInt(93));
+			networkTime = DateTime.ParseExact(response.Headers[StringResources.GetString(841)], StringResources.GetString(844), CultureInfo.InvariantCulture.DateTimeFormat, (DateTimeStyles)ResourceAccessor.GetInt(93));
 		}
 		catch
 		{
@@ -140,9 +140,9 @@ static partial class UtilityHelpers
 		XmlSerializer xmlSerializer = new XmlSerializer(obj.GetType());
 		using (MemoryStream memoryStream = new MemoryStream())
 		{
-			xmlSerializer.Serialize((Stream)memoryStream, obj);
-			memoryStream.Position = (long)ResourceAccessor.GetInt(0);
-			xmlDocument.Load((Stream)memoryStream);
+			xmlSerializer.Serialize(memoryStream, obj);
+			memoryStream.Position = ResourceAccessor.GetInt(0);
+			xmlDocument.Load(memoryStream);
 			return xmlDocument.InnerXml;
 		}
 	}
@@ -432,7 +432,7 @@ static partial class UtilityHelpers
 			int num2 = ResourceAccessor.GetInt(0);
 			for (int i = ResourceAccessor.GetInt(0); i < array2.Length; i += ResourceAccessor.GetInt(1))
 			{
-				if (array2[i] >= (double)_Fmin)
+				if (array2[i] >= _Fmin)
 				{
 					num2 = i;
 					break;
@@ -466,7 +466,7 @@ static partial class UtilityHelpers
 			int num2 = ResourceAccessor.GetInt(0);
 			for (int i = ResourceAccessor.GetInt(0); i < array2.Length; i += ResourceAccessor.GetInt(1))
 			{
-				if (array2[i] >= (double)_Fmin)
+				if (array2[i] >= _Fmin)
 				{
 					num2 = i;
 					break;
@@ -500,7 +500,7 @@ static partial class UtilityHelpers
 			int num2 = ResourceAccessor.GetInt(0);
 			for (int i = ResourceAccessor.GetInt(0); i < array2.Length; i += ResourceAccessor.GetInt(1))
 			{
-				if (array2[i] >= (double)_Fmin)
+				if (array2[i] >= _Fmin)
 				{
 					num2 = i;
 					break;
