@@ -650,12 +650,12 @@ namespace Ipc600
         {
             MessageQueues queues = new MessageQueues();
             int thread_id = Thread.CurrentThread.ManagedThreadId;
-            queues.AssignThreadQueue(thread_id, 1);
+            queues.AssignThreadQueue(thread_id, (int)ThName.THREAD_FORM1);
             new Injectors().StartTheadInjectors();
 
             while (run_IU_th)
             {
-                ThMessage message = (ThMessage)queues.DequeueMessage(1);
+                ThMessage message = (ThMessage)queues.DequeueMessage((int)ThName.THREAD_FORM1);
                 int id_message = message.id_message;
 
                 if (id_message == ResourceAccessor.GetInt(169))
@@ -726,7 +726,7 @@ namespace Ipc600
                             current_test = GetCheckedValveId();
                             current_inj_data = ToInjectorData(current_test);
                             request.message = current_inj_data;
-                            new MessageQueues().EnqueueMessage(request, 2);
+                            new MessageQueues().EnqueueMessage(request, (int)ThName.THREAD_TEST_INJ);
                             if (remoteBDenabled)
                             {
                                 MotorCommands.SetSpeed(motor_speed);
@@ -756,7 +756,7 @@ namespace Ipc600
                             ThMessage request = default(ThMessage);
                             request.id_message = ResourceAccessor.GetInt(265);
                             request.message = FetchInjectorData();
-                            new MessageQueues().EnqueueMessage(request, 2);
+                            new MessageQueues().EnqueueMessage(request, (int)ThName.THREAD_TEST_INJ);
                         }
                         else
                         {

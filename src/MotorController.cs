@@ -169,7 +169,7 @@ internal class MotorController
                 {
                     var rs_section = false;
                     bd_status_info = BitConverter.ToUInt16(array, 4);
-                    if ((bd_status_info & 1) == 1)
+                    if ((bd_status_info & BD_DISCONNECTION) == BD_DISCONNECTION)
                     {
                         rs_section = true;
                         text2 = StringResources.GetString(605);

@@ -139,7 +139,7 @@ namespace Connections
             byte[] CommandByte = Encoding.ASCII.GetBytes(Command);
             byte[] AllCommand = new byte[CommandByte.Length + 16];
             int CheckSum = 0;
-            OneShotRequestNumber = OneShotRequestNumber % 15;
+            OneShotRequestNumber = OneShotRequestNumber % MAX_ONESHOT_BUFFER;
             AllCommand[0] = 0x10;
             AllCommand[1] = (byte)AllCommand.Length;
             AllCommand[2] = 0;
@@ -159,7 +159,7 @@ namespace Connections
         }
 
         public comando_inviato[] dati_comando_ciclico = new comando_inviato[15];
-        public comando_inviato[] dati_comando_oneshot = new comando_inviato[15];
+        public comando_inviato[] dati_comando_oneshot = new comando_inviato[MAX_ONESHOT_BUFFER];
         public const int MAX_ONESHOT_BUFFER = 15;
 
         public struct comando_inviato
