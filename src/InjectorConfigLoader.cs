@@ -134,8 +134,7 @@ class InjectorConfigLoader
             file_name = System.Environment.CurrentDirectory + "\\Parameters\\" + parameterFile;
             try
             {
-                string result = ParseInjectorFile(file_name, serialNumber);
-                ts = result;
+                ts = ParseInjectorFile(file_name, serialNumber);
 
                 if (ts == ("Ok"))
                 {
@@ -298,8 +297,7 @@ class InjectorConfigLoader
         String ts = "Ok";
         FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
         MemoryStream plainStream = new MemoryStream();
-        CipherService crypt = my_crypt;
-        crypt.DecryptParameters(fileStream, plainStream);
+        my_crypt.DecryptParameters(fileStream, plainStream);
 
         string line;
         bool mismatch = false;
@@ -540,8 +538,7 @@ class InjectorConfigLoader
         bridge_param[bridgeIndex] = "";
         FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
         MemoryStream plainStream = new MemoryStream();
-        CipherService crypt = my_crypt;
-        crypt.DecryptPrimary(fileStream, plainStream);
+        my_crypt.DecryptPrimary(fileStream, plainStream);
         string line;
         StreamReader reader = new StreamReader(plainStream);
         char separator = ',';

@@ -238,8 +238,7 @@ namespace Ipc600
             if (checkBoxNewInj.IsChecked == true)
                 col_num = 3;
           
-            CustomReport customrep = new CustomReport();
-            customrep = LoadCustomReport();
+            CustomReport customrep = LoadCustomReport();
             //сначала шапка
             InjectorConfigLoader.InjectorDescription inj_program = InjectorConfigLoader.GetInjector();
 

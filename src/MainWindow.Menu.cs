@@ -233,8 +233,7 @@ namespace Ipc600
 						{
 							num = 15;
 						}
-						double[] array7 = new double[num2];
-						array7 = ((address.Contains(".bip") || address.Contains(".x33")) ? UtilityHelpers.FilterSignalInts(Convert.ToDouble(this.textBox1.Text), Convert.ToDouble(this.textBox2.Text), Convert.ToInt32(this.textBox3.Text), num, array2) : ((!address.Contains(".btf4")) ? UtilityHelpers.FilterSignalBytes(Convert.ToDouble(this.textBox1.Text), Convert.ToDouble(this.textBox2.Text), Convert.ToInt32(this.textBox3.Text), num, array) : UtilityHelpers.FilterSignalInts(Convert.ToDouble(this.textBox1.Text), Convert.ToDouble(this.textBox2.Text), Convert.ToInt32(this.textBox3.Text), num, array2)));
+						double[] array7 = ((address.Contains(".bip") || address.Contains(".x33")) ? UtilityHelpers.FilterSignalInts(Convert.ToDouble(this.textBox1.Text), Convert.ToDouble(this.textBox2.Text), Convert.ToInt32(this.textBox3.Text), num, array2) : ((!address.Contains(".btf4")) ? UtilityHelpers.FilterSignalBytes(Convert.ToDouble(this.textBox1.Text), Convert.ToDouble(this.textBox2.Text), Convert.ToInt32(this.textBox3.Text), num, array) : UtilityHelpers.FilterSignalInts(Convert.ToDouble(this.textBox1.Text), Convert.ToDouble(this.textBox2.Text), Convert.ToInt32(this.textBox3.Text), num, array2)));
 						double[] array8 = new double[array7.Length / 20 + 1];
 						int num8 = 0;
 						for (int l = 0; l < array7.Length; l += 20)

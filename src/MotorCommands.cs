@@ -58,8 +58,7 @@ internal static class MotorCommands
 
     public static void SetSpeed(int speed)
     {
-        byte[] array = new byte[4];
-        array = BitConverter.GetBytes((ushort) speed);
+        byte[] array = BitConverter.GetBytes((ushort) speed);
         var args_msg = new MessagePayload(StringResources.GetString(818), array);
         var motorController = new MotorController(false);
         motorController.SendMessage(args_msg);

@@ -66,8 +66,7 @@ internal class MotorController
                 case (int)IdThMessage.SEND_TO_BOARD: //Jog
                 {
                     MessagePayload jog_args = (MessagePayload) thMsg.message;
-                    byte[] body = new byte[4];
-                    body = System.Text.Encoding.UTF8.GetBytes(jog_args.Text);
+                    byte[] body = System.Text.Encoding.UTF8.GetBytes(jog_args.Text);
                     if (jog_args.DataLength == 0)
                     {
                         Send_msg(body);
@@ -152,20 +151,18 @@ internal class MotorController
     {
         int num = 1024;
         byte[] buffer = new byte[num];
-        byte[] buffer2 = buffer;
         int num2 = 0;
         while (run_th_upd)
         {
-            mySocket.ReceiveUdp(ref buffer2, ref num2);
+            mySocket.ReceiveUdp(ref buffer, ref num2);
             byte[] array = new byte[num2];
-            Buffer.BlockCopy(buffer2, 0, array, 0, num2);
+            Buffer.BlockCopy(buffer, 0, array, 0, num2);
             if (num2 > 3)
             {
                 string text = System.Text.Encoding.UTF8.GetString(array, 0, 4);
                 LogSetup.LogInfo(StringResources.GetString(587) + text);
-                string a = System.Text.Encoding.UTF8.GetString(array, 0, 4);
                 string text2 = "";
-                if (a == StringResources.GetString(582) && num2 >= 4 + sizeof(ushort))
+                if (text == StringResources.GetString(582) && num2 >= 4 + sizeof(ushort))
                 {
                     var rs_section = false;
                     bd_status_info = BitConverter.ToUInt16(array, 4);
@@ -210,15 +207,13 @@ internal class MotorController
                         ThMessage thMessage = new ThMessage();
                         thMessage.id_message = (int)IdThMessage.BD_STOPPED;
                         thMessage.message = text2;
-                        ThMessage thMsg = thMessage;
                         MessageQueues obj = new MessageQueues();
-                        obj.EnqueueMessage(thMsg, ResourceAccessor.GetInt(4));
+                        obj.EnqueueMessage(thMessage, ResourceAccessor.GetInt(4));
                         thMessage = default(ThMessage);
                         thMessage.id_message = (int)IdThMessage.UPDATE_TEXTBOX_BD_STOPPED;
                         thMessage.message = text2;
-                        ThMessage thMsg2 = thMessage;
                         MessageQueues obj2 = new MessageQueues();
-                        obj2.EnqueueMessage(thMsg2, ResourceAccessor.GetInt(1));
+                        obj2.EnqueueMessage(thMessage, ResourceAccessor.GetInt(1));
                     }
                 }
             }

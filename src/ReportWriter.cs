@@ -15,11 +15,10 @@ internal class ReportWriter
             headerReport.curr_data = DateTime.Now;
             headerReport.id = UtilityHelpers.GetWmiPropertyValue();
             headerReport.serial = AppConfig.ReadBenchSerial();
-            HeaderReport headerReport2 = headerReport;
             IObjectContainer objectContainer = Db4oFactory.OpenFile(text);
             try
             {
-                objectContainer.Store(headerReport2);
+                objectContainer.Store(headerReport);
             }
             finally
             {
@@ -40,11 +39,10 @@ internal class ReportWriter
         itemReport.device_code = oVar.DeviceCode;
         itemReport.release_param = oVar.Release;
         itemReport.report_data = ai_tr;
-        ItemReport itemReport2 = itemReport;
         IObjectContainer objectContainer = Db4oFactory.OpenFile(AppDomain.CurrentDomain.BaseDirectory + StringResources.GetString(771));
         try
         {
-            objectContainer.Store(itemReport2);
+            objectContainer.Store(itemReport);
         }
         finally
         {

@@ -145,8 +145,7 @@ class StreamDecoder
         for (long position = ResourceAccessor.GetInt(0); position < length; position += ResourceAccessor.GetInt(1))
         {
             string str1 = this.DecodeTable[e.ReadByte()].ToString();
-            string str2 = str1;
-            s.WriteByte(byte.Parse(str2));
+            s.WriteByte(byte.Parse(str1));
             count += ResourceAccessor.GetInt(1);
             if (count % ResourceAccessor.GetInt(25) == 0)
             {

@@ -15,10 +15,9 @@ static partial class UtilityHelpers
             get
             {
                 object[] customAttributes = Assembly.GetCallingAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), inherit: ResourceAccessor.GetInt(0) != 0);
-                object[] array = customAttributes;
-                if (array.Length > 0)
+                if (customAttributes.Length > 0)
                 {
-                    AssemblyTitleAttribute assemblyTitleAttribute = (AssemblyTitleAttribute)array[ResourceAccessor.GetInt(0)];
+                    AssemblyTitleAttribute assemblyTitleAttribute = (AssemblyTitleAttribute)customAttributes[ResourceAccessor.GetInt(0)];
                     if (assemblyTitleAttribute.Title.Length > ResourceAccessor.GetInt(0))
                     {
                         return assemblyTitleAttribute.Title;
@@ -33,10 +32,9 @@ static partial class UtilityHelpers
             get
             {
                 object[] customAttributes = Assembly.GetCallingAssembly().GetCustomAttributes(typeof(AssemblyProductAttribute), inherit: ResourceAccessor.GetInt(0) != 0);
-                object[] array = customAttributes;
-                if (array.Length != 0)
+                if (customAttributes.Length != 0)
                 {
-                    return ((AssemblyProductAttribute)array[ResourceAccessor.GetInt(0)]).Product;
+                    return ((AssemblyProductAttribute)customAttributes[ResourceAccessor.GetInt(0)]).Product;
                 }
                 return "";
             }
@@ -47,10 +45,9 @@ static partial class UtilityHelpers
             get
             {
                 object[] customAttributes = Assembly.GetCallingAssembly().GetCustomAttributes(typeof(AssemblyDescriptionAttribute), inherit: ResourceAccessor.GetInt(0) != 0);
-                object[] array = customAttributes;
-                if (array.Length != 0)
+                if (customAttributes.Length != 0)
                 {
-                    return ((AssemblyDescriptionAttribute)array[ResourceAccessor.GetInt(0)]).Description;
+                    return ((AssemblyDescriptionAttribute)customAttributes[ResourceAccessor.GetInt(0)]).Description;
                 }
                 return "";
             }
@@ -61,10 +58,9 @@ static partial class UtilityHelpers
             get
             {
                 object[] customAttributes = Assembly.GetCallingAssembly().GetCustomAttributes(typeof(AssemblyCopyrightAttribute), inherit: ResourceAccessor.GetInt(0) != 0);
-                object[] array = customAttributes;
-                if (array.Length != 0)
+                if (customAttributes.Length != 0)
                 {
-                    return ((AssemblyCopyrightAttribute)array[ResourceAccessor.GetInt(0)]).Copyright;
+                    return ((AssemblyCopyrightAttribute)customAttributes[ResourceAccessor.GetInt(0)]).Copyright;
                 }
                 return "";
             }
@@ -75,10 +71,9 @@ static partial class UtilityHelpers
             get
             {
                 object[] customAttributes = Assembly.GetCallingAssembly().GetCustomAttributes(typeof(AssemblyCompanyAttribute), inherit: ResourceAccessor.GetInt(0) != 0);
-                object[] array = customAttributes;
-                if (array.Length != 0)
+                if (customAttributes.Length != 0)
                 {
-                    return ((AssemblyCompanyAttribute)array[ResourceAccessor.GetInt(0)]).Company;
+                    return ((AssemblyCompanyAttribute)customAttributes[ResourceAccessor.GetInt(0)]).Company;
                 }
                 return "";
             }

@@ -374,7 +374,6 @@ static partial class UtilityHelpers
 				Array.Copy(array2, ResourceAccessor.GetInt(0), destinationArray, ResourceAccessor.GetInt(0), ResourceAccessor.GetInt(76));
 				_Fmin = destinationArray.Min();
 			}
-			array = new double[array2.Length];
 			array = FilterSignalBytes(ResourceAccessor.GetDouble(24), cutOffFrequency, sampling_rate, _Fmin, array2);
 			if (opt == StringResources.GetString(7244) || opt == StringResources.GetString(7235))
 			{
@@ -395,7 +394,6 @@ static partial class UtilityHelpers
 		double cutOffFrequency = ResourceAccessor.GetDouble(25);
 		int sampling_rate = ResourceAccessor.GetInt(0);
 		int _Fmin = ResourceAccessor.GetInt(15);
-		double[] array = new double[d.Length];
 		return FilterSignalDoubles(ResourceAccessor.GetDouble(24), cutOffFrequency, sampling_rate, _Fmin, d);
 	}
 
@@ -546,8 +544,7 @@ static partial class UtilityHelpers
 
 	public static DataGridCell GetCellOrScroll(this DataGrid grid, DataGridRow rowContainer, int column)
 	{
-		DataGridRow dataGridRow = rowContainer;
-		if (dataGridRow != null)
+		if (rowContainer != null)
 		{
 			DataGridCellsPresenter dataGridCellsPresenter = FindVisualChild<DataGridCellsPresenter>(rowContainer);
 			if (dataGridCellsPresenter == null)
