@@ -41,8 +41,7 @@ internal sealed class TypeMatchBinder : Binder {
     }
     public override object ChangeType(object value, Type type, CultureInfo culture) {
         try {
-            object e = System.Convert.ChangeType(value, type);
-            return e;
+            return System.Convert.ChangeType(value, type);
         } catch (InvalidCastException) {
             return null;
         }
@@ -114,20 +113,17 @@ internal sealed class ArrayNode : ChainedNode {
     private string suffix;
     public int Width {
         get {
-            int e = width;
-            return e;
+            return width;
         }
     }
     public override NodeKind Kind {
         get {
-            NodeKind e = NodeKind.Array;
-            return e;
+            return NodeKind.Array;
         }
     }
     public override bool IsArray {
         get {
-            bool e = true;
-            return e;
+            return true;
         }
     }
     public ArrayNode(TypeSignature e, int s) : base(e) {
@@ -135,8 +131,7 @@ internal sealed class ArrayNode : ChainedNode {
     }
     public override string Name {
         get {
-            string e = string.Concat(base.Name, BuildSuffix());
-            return e;
+            return string.Concat(base.Name, BuildSuffix());
         }
     }
     private string BuildSuffix() {
@@ -177,14 +172,12 @@ internal class GenericParameterNode : TypeSignature {
     }
     public override NodeKind Kind {
         get {
-            NodeKind e = NodeKind.GenericParameter;
-            return e;
+            return NodeKind.GenericParameter;
         }
     }
     public override bool IsGenericParam {
         get {
-            bool e = true;
-            return e;
+            return true;
         }
     }
     public GenericParameterNode(string e) : base(e) {
@@ -195,57 +188,49 @@ internal sealed class GenericInstanceNode : ChainedNode {
     public TypeSignature[] Arguments;
     public override NodeKind Kind {
         get {
-            NodeKind e = NodeKind.GenericInstance;
-            return e;
+            return NodeKind.GenericInstance;
         }
     }
     public override bool IsGenericInstance {
         get {
-            bool e = true;
-            return e;
+            return true;
         }
     }
     public bool HasArguments {
         get {
-            bool e = Arguments != null && Arguments.Length != 0;
-            return e;
+            return Arguments != null && Arguments.Length != 0;
         }
     }
     public GenericInstanceNode(TypeSignature e) : base(e) {
     }
     public override string Name {
         get {
-            string e = string.Concat(base.Name, BuildArguments());
-            return e;
+            return string.Concat(base.Name, BuildArguments());
         }
     }
     private string BuildArguments() {
         if (argumentText == null) {
             argumentText = HasArguments ? this.FormatArguments(Arguments) : "";
         }
-        string s = argumentText;
-        return s;
+        return argumentText;
     }
 }
 internal sealed class ByRefNode : ChainedNode {
     public override NodeKind Kind {
         get {
-            NodeKind e = NodeKind.ByRef;
-            return e;
+            return NodeKind.ByRef;
         }
     }
     public override bool IsByRef {
         get {
-            bool e = true;
-            return e;
+            return true;
         }
     }
     public ByRefNode(TypeSignature e) : base(e) {
     }
     public override string Name {
         get {
-            string e = string.Concat(base.Name, StringDecryptor.DecryptString("", 57917));
-            return e;
+            return string.Concat(base.Name, StringDecryptor.DecryptString("", 57917));
         }
     }
 }
@@ -254,20 +239,17 @@ internal sealed class PointerNode : ChainedNode {
     }
     public override NodeKind Kind {
         get {
-            NodeKind e = NodeKind.Pointer;
-            return e;
+            return NodeKind.Pointer;
         }
     }
     public override bool IsPointer {
         get {
-            bool e = true;
-            return e;
+            return true;
         }
     }
     public override string Name {
         get {
-            string e = string.Concat(base.Name, StringDecryptor.DecryptString("", 60878));
-            return e;
+            return string.Concat(base.Name, StringDecryptor.DecryptString("", 60878));
         }
     }
 }
@@ -284,14 +266,12 @@ internal abstract class ChainedNode : TypeSignature {
     }
     public override string Name {
         get {
-            string e = Element?.Name;
-            return e;
+            return Element?.Name;
         }
     }
     public override bool IsFunctionPointer {
         get {
-            bool e = false;
-            return e;
+            return false;
         }
     }
     public override string DisplayName {
@@ -307,8 +287,7 @@ internal abstract class ChainedNode : TypeSignature {
     }
     public override TypeName Label {
         get {
-            TypeName e = Element?.Label;
-            return e;
+            return Element?.Label;
         }
         set {
             Element.Label = value;
@@ -334,8 +313,7 @@ internal class ValueNode : TypeSignature {
     }
     public override bool IsPrimitive {
         get {
-            bool e = true;
-            return e;
+            return true;
         }
     }
 }
