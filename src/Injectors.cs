@@ -367,79 +367,79 @@ namespace Ipc600
         private string tx_data_injector(INJ_PIL_DATA inj_pil_data, bool direct, bool enable)
         {
             string ret = "";
-            InjectorDescription utilities = InjectorConfigLoader.GetInjector();
-            MbbCommandClient mr = new MbbCommandClient();
-            InjectionParameters[] fsm = new InjectionParameters[ResourceAccessor.GetInt(4)];
-            fsm[ResourceAccessor.GetInt(0)] = InjectorConfigLoader.GetInjectionParameters(ResourceAccessor.GetInt(0));
+            InjectorDescription injector = InjectorConfigLoader.GetInjector();
+            MbbCommandClient mbb = new MbbCommandClient();
+            InjectionParameters[] parameters = new InjectionParameters[ResourceAccessor.GetInt(4)];
+            parameters[ResourceAccessor.GetInt(0)] = InjectorConfigLoader.GetInjectionParameters(ResourceAccessor.GetInt(0));
             bool biptest;
 
             CMD_COIL_INJ c_con_max1 = CalcCommandCoilInj(inj_pil_data.open_time_coil1,
-                fsm[ResourceAccessor.GetInt(0)].tinrush2,
-                fsm[ResourceAccessor.GetInt(0)].tslopeup,
-                fsm[ResourceAccessor.GetInt(0)].tboost,
-                fsm[ResourceAccessor.GetInt(0)].tinrush1,
-                fsm[ResourceAccessor.GetInt(0)].tslopedw);
+                parameters[ResourceAccessor.GetInt(0)].tinrush2,
+                parameters[ResourceAccessor.GetInt(0)].tslopeup,
+                parameters[ResourceAccessor.GetInt(0)].tboost,
+                parameters[ResourceAccessor.GetInt(0)].tinrush1,
+                parameters[ResourceAccessor.GetInt(0)].tslopedw);
             biptest = ResourceAccessor.GetInt(0) != 0;
             if (inj_pil_data.testname != null && inj_pil_data.testname.Contains(StringResources.GetString(9015)))
             {
                 biptest = ResourceAccessor.GetInt(1) != 0;
                 ret = StringResources.GetString(8971);
             }
-            if (utilities.Category == StringResources.GetString(8975))
+            if (injector.Category == StringResources.GetString(8975))
             {
                 if (biptest)
                 {
                     string ss = System.Environment.CurrentDirectory + StringResources.GetString(8963) + inj_pil_data.Bip_PulseFileName;
                     InjectorConfigLoader.ParseInjectionParams(ResourceAccessor.GetInt(4), ss);
-                    mr.SendBipParams(InjectorConfigLoader.GetTertiaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, ResourceAccessor.GetInt(1) != 0);
+                    mbb.SendBipParams(InjectorConfigLoader.GetTertiaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, ResourceAccessor.GetInt(1) != 0);
                 }
                 else if (direct)
-                    mr.SendInjectionParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetPrimaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold, enable);
+                    mbb.SendInjectionParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetPrimaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold, enable);
                 else
                 {
-                    mr.UpdateInjectionParams((ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold);
+                    mbb.UpdateInjectionParams((ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold);
                 }
                 UpdateInjectionAngle(inj_pil_data.open_time_coil1, inj_pil_data.motor_speed);
                 return ret;
             }
-            if (utilities.Category == StringResources.GetString(8988))
+            if (injector.Category == StringResources.GetString(8988))
             {
-                if (utilities.DeviceType == StringResources.GetString(9068))
+                if (injector.DeviceType == StringResources.GetString(9068))
                 {
-                    fsm[ResourceAccessor.GetInt(1)] = InjectorConfigLoader.GetInjectionParameters(ResourceAccessor.GetInt(1));
+                    parameters[ResourceAccessor.GetInt(1)] = InjectorConfigLoader.GetInjectionParameters(ResourceAccessor.GetInt(1));
                     if (direct)
-                        mr.SendPiezoParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, fsm[ResourceAccessor.GetInt(1)].thold, enable);
+                        mbb.SendPiezoParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, parameters[ResourceAccessor.GetInt(1)].thold, enable);
                     else
-                        mr.UpdatePiezoParams(InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, fsm[ResourceAccessor.GetInt(1)].thold);
+                        mbb.UpdatePiezoParams(InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, parameters[ResourceAccessor.GetInt(1)].thold);
                 }
                 else if (biptest)
                 {
                     string s = System.Environment.CurrentDirectory + StringResources.GetString(8963) + inj_pil_data.Bip_PulseFileName;
 
                     InjectorConfigLoader.ParseInjectionParams(ResourceAccessor.GetInt(4), s);
-                    mr.SendBipParams(InjectorConfigLoader.GetTertiaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, ResourceAccessor.GetInt(1) != 0);
+                    mbb.SendBipParams(InjectorConfigLoader.GetTertiaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, ResourceAccessor.GetInt(1) != 0);
                 }
                 else if (direct)
-                    mr.SendInjectionParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetPrimaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold, enable);
+                    mbb.SendInjectionParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetPrimaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold, enable);
                 else
-                    mr.UpdateInjectionParams((ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold);
+                    mbb.UpdateInjectionParams((ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, c_con_max1.t_inrush2, c_con_max1.t_hold);
                 UpdateInjectionAngle(inj_pil_data.open_time_coil1, inj_pil_data.motor_speed);
                 return ret;
             }
-            if (utilities.Category == StringResources.GetString(9058))
+            if (injector.Category == StringResources.GetString(9058))
             {
-                fsm[ResourceAccessor.GetInt(1)] = InjectorConfigLoader.GetInjectionParameters(ResourceAccessor.GetInt(1));
+                parameters[ResourceAccessor.GetInt(1)] = InjectorConfigLoader.GetInjectionParameters(ResourceAccessor.GetInt(1));
                 Injectors.CMD_COIL_INJ c_con_max2 = CalcCommandCoilInj(
                        inj_pil_data.open_time_coil2,
-                       fsm[ResourceAccessor.GetInt(1)].tinrush2,
-                       fsm[ResourceAccessor.GetInt(1)].tslopeup,
-                       fsm[ResourceAccessor.GetInt(1)].tboost,
-                       fsm[ResourceAccessor.GetInt(1)].tinrush1,
-                       fsm[ResourceAccessor.GetInt(1)].tslopedw);
+                       parameters[ResourceAccessor.GetInt(1)].tinrush2,
+                       parameters[ResourceAccessor.GetInt(1)].tslopeup,
+                       parameters[ResourceAccessor.GetInt(1)].tboost,
+                       parameters[ResourceAccessor.GetInt(1)].tinrush1,
+                       parameters[ResourceAccessor.GetInt(1)].tslopedw);
                 if (direct)
-                    mr.SendFullInjectionParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetPrimaryBridgeParam(), InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, (float)inj_pil_data.angle2, c_con_max1.t_inrush2, c_con_max1.t_hold, c_con_max2.t_inrush2, c_con_max2.t_hold, enable);
+                    mbb.SendFullInjectionParams(inj_pil_data.direct, inj_pil_data.backflow, InjectorConfigLoader.GetPrimaryBridgeParam(), InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, (float)inj_pil_data.angle2, c_con_max1.t_inrush2, c_con_max1.t_hold, c_con_max2.t_inrush2, c_con_max2.t_hold, enable);
                 else
-                    mr.UpdateFullInjectionParams(InjectorConfigLoader.GetPrimaryBridgeParam(), InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, (float)inj_pil_data.angle2, c_con_max1.t_inrush2, c_con_max1.t_hold, c_con_max2.t_inrush2, c_con_max2.t_hold);
+                    mbb.UpdateFullInjectionParams(InjectorConfigLoader.GetPrimaryBridgeParam(), InjectorConfigLoader.GetSecondaryBridgeParam(), (ushort)inj_pil_data.stroke, (float)inj_pil_data.angle, (float)inj_pil_data.angle2, c_con_max1.t_inrush2, c_con_max1.t_hold, c_con_max2.t_inrush2, c_con_max2.t_hold);
                 UpdateInjectionAngle(inj_pil_data.open_time_coil2, inj_pil_data.motor_speed);
             }
 

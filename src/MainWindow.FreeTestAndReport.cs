@@ -35,7 +35,7 @@ namespace Ipc600
             try
             {
                 if (remoteBDenabled)
-                    remoteBDmamag.Disconnect();
+                    remoteBD.Disconnect();
 
                 tcp_Sock.CloseListener();
                 dispatcherTimer.Stop();

@@ -176,7 +176,7 @@ namespace Ipc600
 
         #region remote db torlalor
         public static bool remoteBDenabled;
-        private MotorController remoteBDmamag;
+        private MotorController remoteBD;
         #endregion
 
         #region for database
@@ -328,8 +328,8 @@ namespace Ipc600
                 mbbClient.StartReadKey();
                 if (remoteBDenabled)
                 {
-                    remoteBDmamag = new MotorController(true);
-                    if (remoteBDmamag.Connect())
+                    remoteBD = new MotorController(true);
+                    if (remoteBD.Connect())
                         ledRemoteBD.Background = new SolidColorBrush(Colors.Green);
                     else
                         ledRemoteBD.Background = new SolidColorBrush(Colors.Red);
