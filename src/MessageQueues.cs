@@ -7,20 +7,20 @@ internal class MessageQueues
 {
     public struct ThreadEntry
     {
-        private int age;
+        private int ownerThreadId;
 
-        private int threadId;
+        private int queueId;
 
-        public int Age
+        public int OwnerThreadId
         {
-            get { return age; }
-            set { this.age = value; }
+            get { return ownerThreadId; }
+            set { this.ownerThreadId = value; }
         }
 
-        public int ThreadId
+        public int QueueId
         {
-            get { return threadId; }
-            set { this.threadId = value; }
+            get { return queueId; }
+            set { this.queueId = value; }
         }
     }
 
@@ -78,14 +78,14 @@ internal class MessageQueues
         set { msgQueue5 = value; }
     }
 
-    public void LoadThreadEntries(List<int> threads_ids)
+    public void LoadThreadEntries(List<int> queue_ids)
     {
         th_list = new List<ThreadEntry>();
         ThreadEntry entry = default(ThreadEntry);
-        foreach (int current in threads_ids)
+        foreach (int current in queue_ids)
         {
-            entry.ThreadId = current;
-            entry.Age = 0;
+            entry.QueueId = current;
+            entry.OwnerThreadId = 0;
             th_list.Add(entry);
         }
     }
@@ -99,10 +99,10 @@ internal class MessageQueues
             {
                 for (int num = 0; num < th_list.Count; num++)
                 {
-                    if (th_list[num].ThreadId == queue_id)
+                    if (th_list[num].QueueId == queue_id)
                     {
                         ThreadEntry value = th_list[num];
-                        value.Age = th_id;
+                        value.OwnerThreadId = th_id;
                         th_list[num] = value;
                         break;
                     }
@@ -136,7 +136,7 @@ internal class MessageQueues
         }
     }
 
-    public void ResetThreadAge(int th_id)
+    public void ResetQueueOwner(int th_id)
     {
         lock (listLock)
         {
@@ -144,10 +144,10 @@ internal class MessageQueues
             {
                 for (int i = 0; i < th_list.Count; i++)
                 {
-                    if (th_list[i].Age == th_id)
+                    if (th_list[i].OwnerThreadId == th_id)
                     {
                         ThreadEntry value = th_list[i];
-                        value.Age = 0;
+                        value.OwnerThreadId = 0;
                         th_list[i] = value;
                         break;
                     }
